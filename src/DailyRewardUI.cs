@@ -42,8 +42,8 @@ public class DailyRewardUI : MonoBehaviour
     private void SetColors()
     {
         //Setting all the colors
-        DayOne.color = DailyRewards.currentDay == DailyRewards.DAY.ZERO ? REGULAR : DARKER;
-        DayOnePrize.color = DailyRewards.currentDay == DailyRewards.DAY.ZERO ? REGULAR : DARKER;
+        DayOne.color = DailyRewards.currentDay == DailyRewards.DAY.ONE ? REGULAR : DARKER;
+        DayOnePrize.color = DailyRewards.currentDay == DailyRewards.DAY.ONE ? REGULAR : DARKER;
         DayTwo.color = DailyRewards.currentDay == DailyRewards.DAY.TWO ? REGULAR : DARKER;
         DayTwoPrize.color = DailyRewards.currentDay == DailyRewards.DAY.TWO ? REGULAR : DARKER;
         DayThree.color = DailyRewards.currentDay == DailyRewards.DAY.THREE ? REGULAR : DARKER;
@@ -55,7 +55,7 @@ public class DailyRewardUI : MonoBehaviour
     public void DayOneTap()
     {
         //Checking if its day one
-        if (DailyRewards.currentDay == DailyRewards.DAY.ZERO)
+        if (DailyRewards.currentDay == DailyRewards.DAY.ONE)
         {
             // Claims only on the tile for the current day; taps on other tiles do nothing. Day
             // three plays no coin sound.

@@ -65,7 +65,7 @@ public class PenguinAnimation : MonoBehaviour {
         if (myState.myState == PenguinState.State.JUMP) {
             ActivateAnim(ANIM_JUMP);
         }
-        if (myState.myState == PenguinState.State.RUN) {
+        if (myState.myState == PenguinState.State.GROUND) {
             ActivateAnim(ANIM_RUN);
         }
         if (myState.myState == PenguinState.State.SLIDE) {

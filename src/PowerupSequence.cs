@@ -353,8 +353,7 @@ public class ShieldSequence : MonoBehaviour
 
     void GetUpgrades()
     {
-        // This reads the SUBMARINE upgrade level, not a shield one.
-        int level = PowerUpUpgrader.GetLevel(PowerUpUpgrader.PowerUps.SUBMARINE);
+        int level = PowerUpUpgrader.GetLevel(PowerUpUpgrader.PowerUps.SHIELD);
 
         if(level >= 1)
         {

@@ -90,7 +90,7 @@ public class UI_Effects : MonoBehaviour
     /// advances only as often as SetFade is called, so it must be polled every frame until it
     /// returns true.
     /// </summary>
-    public bool SetFade(float customAlpha, float time, bool coFade)
+    public bool SetFade(float customAlpha, float time, bool coFade = true)
     {
         if (fade == FadeType.NONE)
         {

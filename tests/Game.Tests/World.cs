@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Starts the game's persistent managers in a scene of their own, on a save folder, as the main scene has them.
+static class World
+{
+    public static string NewSaveFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    public static void Start(string saveFolder, Action build = null)
+    {
+        Runtime.Reset();
+        Application.persistentDataPath = saveFolder;
+        Runtime.RegisterScene("Test", () =>
+        {
+            var managers = new GameObject("GameController", typeof(StoredData), typeof(GameController), typeof(AudioSource),
+                typeof(AudioController), typeof(EasyMobileInit), typeof(StatContoller), typeof(ChallengeController),
+                typeof(PenguinItemPurchase), typeof(PowerUpUpgrader), typeof(GoldPurchaseController), typeof(DailyRewards));
+            build?.Invoke();
+        });
+        Runtime.LoadScene("Test");
+        Frames(2);
+    }
+
+    public static void Frames(int count)
+    {
+        for (int i = 0; i < count; i++) Runtime.Step();
+    }
+}
