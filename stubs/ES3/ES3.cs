@@ -90,6 +90,7 @@ public static class ES3
     {
         string path = PathOf(file);
         if (!File.Exists(path)) return null;
+        settings = settings ?? ES3Settings.LoadDefaults();
         byte[] bytes = File.ReadAllBytes(path);
         try
         {
@@ -104,8 +105,10 @@ public static class ES3
         }
     }
 
+    // A call without settings uses the default settings.
     static void Write(string file, ES3Settings settings, Dictionary<string, JsonElement> data)
     {
+        settings = settings ?? ES3Settings.LoadDefaults();
         string path = PathOf(file);
         Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
         byte[] bytes = JsonSerializer.SerializeToUtf8Bytes(data, new JsonSerializerOptions(Json) { WriteIndented = true });

@@ -17,7 +17,7 @@ namespace UnityEngine
         public virtual string name { get { return objectName; } set { objectName = value; } }
         public int GetInstanceID() { return instanceId; }
         public override string ToString() { return name; }
-        public override bool Equals(object other) { return other is Object o && this == o; }
+        public override bool Equals(object other) { return ReferenceEquals(this, other); }
         public override int GetHashCode() { return instanceId; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }

@@ -1,4 +1,4 @@
-// Stand-in of Unity's 2D physics for running the game's scripts headless: bodies moved by velocity and gravity, colliders as axis-aligned boxes, trigger and collision messages, push-out from solid colliders, Linecast.
+// Stand-in of Unity's 2D physics for running the game's scripts headless: bodies, box colliders, contact messages, Linecast.
 using System;
 using System.Collections.Generic;
 
@@ -207,7 +207,6 @@ namespace UnityEngine
         static readonly Predicate<Rigidbody2D> deadBody = b => b.destroyed || b.gameObject.destroyed;
         static readonly Predicate<Collider2D> deadCollider = c => c.destroyed || c.gameObject.destroyed;
         static int step;
-        public static double[] T = new double[6];
 
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 
@@ -236,29 +235,25 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             step++;
-            var sw = System.Diagnostics.Stopwatch.StartNew();
             bodies.RemoveAll(deadBody);
             colliders.RemoveAll(deadCollider);
-            foreach (Rigidbody2D rb in bodies.ToArray())
+            foreach (Rigidbody2D rb in bodies)
             {
                 rb.stepColliders.Clear();
                 if (!rb.gameObject.inScene || !rb.simulated || !rb.gameObject.activeInHierarchy) continue;
                 rb.liveStep = step;
                 Integrate(rb, dt);
             }
-            T[0] += sw.Elapsed.TotalMilliseconds; sw.Restart();
             Gather();
-            T[1] += sw.Elapsed.TotalMilliseconds; sw.Restart();
-            if (step % 3000 == 0) Console.WriteLine($"colliders {colliders.Count} active {active.Count} bodies {bodies.Count} cand {candidates.Count}");
             FindCandidates();
-            T[3] += sw.Elapsed.TotalMilliseconds; sw.Restart();
-            for (int pass = 0; pass < 2; pass++)
-                foreach (var (a, b) in solids) Resolve(a, b);
+            // Against immovable colliders, between dynamic bodies, then against immovable ones again so that
+            // nothing is left inside a floor.
+            for (int pass = 0; pass < 3; pass++)
+                foreach (var (a, b) in solids)
+                    if ((Dynamic(a.body) && Dynamic(b.body)) == (pass == 1)) Resolve(a, b);
             foreach (Collider2D c in active) c.SavePrevious(step);
             Track();
-            T[4] += sw.Elapsed.TotalMilliseconds; sw.Restart();
             Dispatch();
-            T[5] += sw.Elapsed.TotalMilliseconds; sw.Restart();
         }
 
         static bool Live(Collider2D c)
@@ -270,7 +265,6 @@ namespace UnityEngine
         // then an insertion sort, which is quick on a nearly sorted list.
         static void Gather()
         {
-            var sw2 = System.Diagnostics.Stopwatch.StartNew();
             foreach (Collider2D c in colliders)
             {
                 if (!Live(c)) continue;
@@ -281,7 +275,6 @@ namespace UnityEngine
                 c.UpdateBox();
                 c.liveStep = step;
             }
-            T[2] += sw2.Elapsed.TotalMilliseconds;
             (lastActive, active) = (active, lastActive);
             active.Clear();
             foreach (Collider2D c in lastActive) Keep(c);
@@ -354,14 +347,14 @@ namespace UnityEngine
                     Rigidbody2D ra = a.body, rb = b.body;
                     if (!Moving(ra) && !Moving(rb) || ReferenceEquals(ra, rb)) continue;
                     bool trigger = a.isTrigger || b.isTrigger;
-                    bool dynamic = ra != null && ra.Dynamic || rb != null && rb.Dynamic;
-                    if (!trigger && !dynamic) continue;
+                    if (!trigger && !Dynamic(ra) && !Dynamic(rb)) continue;
                     candidates.Add((a, b));
                     if (!trigger) solids.Add((a, b));
                 }
             }
         }
 
+        static bool Dynamic(Rigidbody2D rb) { return rb != null && rb.Dynamic; }
         static bool Moving(Rigidbody2D rb) { return rb != null && rb.bodyType != RigidbodyType2D.Static; }
 
         static float Overlap(float minA, float maxA, float minB, float maxB) { return Math.Min(maxA, maxB) - Math.Max(minA, minB); }

@@ -94,10 +94,15 @@ namespace UnityEngine
 
         internal static IEnumerable<Component> SceneComponents()
         {
-            foreach (GameObject go in objects.ToArray())
-                if (go.inScene)
-                    foreach (Component c in go.components.ToArray())
-                        if (!c.destroyed) yield return c;
+            // Objects leave the list only at the end of a frame, so an index walk sees those made meanwhile.
+            for (int i = 0; i < objects.Count; i++)
+            {
+                GameObject go = objects[i];
+                if (!go.inScene) continue;
+                List<Component> list = go.components;
+                for (int j = 0; j < list.Count; j++)
+                    if (!list[j].destroyed) yield return list[j];
+            }
         }
 
         static IEnumerable<MonoBehaviour> ActiveScripts()
@@ -331,7 +336,7 @@ namespace UnityEngine
             if (rotation.HasValue) copy.transform.rotation = rotation.Value;
             foreach (var pair in map)
                 if (pair.Value is Component c) c.AfterClone();
-            if (!building)
+            if (!building && copy.inScene)
                 foreach (Transform t in copy.transform.SelfAndDescendants())
                     if (t.gameObject.activeInHierarchy) t.gameObject.ActivationChanged(true);
             return original is GameObject ? copy : (Object)map[original];
