@@ -103,8 +103,8 @@ public class CannonSequence : MonoBehaviour {
             }
         }
 
-        // Enable crosshair
-        if (crosshair && !crosshair.CheckActive())
+        // Enable crosshair while shots are left
+        if (crosshair && shotsToFire > 0 && !crosshair.CheckActive())
         {
             crosshair.EnableAll(this.gameObject);
         }
@@ -195,6 +195,7 @@ public class CannonSequence : MonoBehaviour {
     {
         // Time is restored first so destroying mid-flight never leaves the game in slow motion.
         levelControl.ChangeGameTime(REGULAR_TIME, REGULAR_TIME);
+        shotsToFire = 0;
         // When cannon is destroyed, and missile still airborn, destroy the missile as well
         if (currentMissile)
             Destroy(currentMissile);

@@ -136,9 +136,15 @@ namespace UnityEngine
         }
     }
 
-    public class ParticleSystem : Component
+    public enum ParticleSystemStopAction { None, Disable, Destroy, Callback }
+
+    // Plays from the start for its duration; a system that doesn't loop then takes its stop action.
+    public class ParticleSystem : Component, IEngineTick
     {
         float durationValue = 5f;
+        bool loopValue = true;
+        ParticleSystemStopAction stopActionValue;
+        float elapsed;
 
         public MainModule main { get { return new MainModule(this); } }
 
@@ -150,6 +156,19 @@ namespace UnityEngine
             internal MainModule(ParticleSystem system) { this.system = system; }
 
             public float duration { get { return system.durationValue; } set { system.durationValue = value; } }
+            public bool loop { get { return system.loopValue; } set { system.loopValue = value; } }
+            public ParticleSystemStopAction stopAction { get { return system.stopActionValue; } set { system.stopActionValue = value; } }
+        }
+
+        internal override void AfterClone() { elapsed = 0f; }
+
+        void IEngineTick.EngineTick(float deltaTime)
+        {
+            if (loopValue || elapsed > durationValue) return;
+            elapsed += deltaTime;
+            if (elapsed <= durationValue) return;
+            if (stopActionValue == ParticleSystemStopAction.Destroy) Destroy(gameObject);
+            else if (stopActionValue == ParticleSystemStopAction.Disable) gameObject.SetActive(false);
         }
     }
 }

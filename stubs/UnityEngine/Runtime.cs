@@ -387,7 +387,9 @@ namespace UnityEngine
                     if (f.IsInitOnly && !engineType) continue;
                     if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     if (f.GetCustomAttribute<NonSerializedAttribute>() != null && !engineType) continue;
-                    f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    object value = f.GetValue(from);
+                    if (value is Array grid && grid.Rank > 1 && !engineType) continue;
+                    f.SetValue(to, CopyValue(value, map));
                 }
             }
         }

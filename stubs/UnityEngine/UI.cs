@@ -9,16 +9,34 @@ namespace UnityEngine.Events
 
     public class UnityEvent
     {
+        List<UnityAction> persistent = new List<UnityAction>();
         List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { if (call != null) listeners.Add(call); }
         public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+        // Removes the listeners added from code; the calls wired in the scene stay, as in Unity.
         public void RemoveAllListeners() { listeners.Clear(); }
 
         // Listeners added or removed while invoking take effect from the next Invoke.
-        public void Invoke() { foreach (UnityAction call in listeners.ToArray()) call(); }
+        public void Invoke()
+        {
+            foreach (UnityAction call in persistent.ToArray()) call();
+            foreach (UnityAction call in listeners.ToArray()) call();
+        }
 
-        internal void CopyListenersFrom(UnityEvent other) { listeners = new List<UnityAction>(other.listeners); }
+        internal void AddPersistent(UnityAction call) { persistent.Add(call); }
+
+        internal void CopyListenersFrom(UnityEvent other)
+        {
+            persistent = new List<UnityAction>(other.persistent);
+            listeners = new List<UnityAction>(other.listeners);
+        }
+    }
+
+    // The scene's own onClick entries, which the host wires as Unity's editor would.
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) { unityEvent.AddPersistent(call); }
     }
 }
 
@@ -27,6 +45,7 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
+        public bool raycastTarget = true;
     }
 
     public class Image : Graphic

@@ -35,3 +35,14 @@ static class World
         for (int i = 0; i < count; i++) Runtime.Step();
     }
 }
+
+// Types a player's commands into the host and returns what it printed.
+static class Play
+{
+    public static string Run(params string[] commands)
+    {
+        var output = new System.Text.StringBuilder();
+        foreach (string command in commands) output.Append(GameHost.Execute(command));
+        return output.ToString();
+    }
+}
