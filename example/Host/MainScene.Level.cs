@@ -49,6 +49,11 @@ public static partial class MainScene
         water.tag = "Water";
         water.layer = LayerMask.NameToLayer("Water");
         Make.Box(water, 70, WaterLine - WorldBottom + 6, true);
+        // Past the view's left edge: what scrolls into it and reacts to DestroyOnImpact is removed.
+        GameObject edge = Make.Obj("LeftEdge", t, new Vector3(-20, (WorldTop + WorldBottom) / 2, 0), typeof(Rigidbody2D));
+        edge.tag = "DestroyOnImpact";
+        edge.GetComponent<Rigidbody2D>().isKinematic = true;
+        Make.Box(edge, 2, WorldTop - WorldBottom, true);
 
         var ambient = Make.Obj("Ambient", t, typeof(AmbientController)).GetComponent<AmbientController>();
         ambient.aurora = Make.Obj("Aurora", ambient.transform, new Vector3(0, 9, 0));

@@ -118,10 +118,13 @@ public static class ES3
         File.Move(tmp, path, true);
     }
 
+    // One salt for this process's writes, so the key is derived once; each write gets a new IV.
+    static readonly byte[] WriteSalt = RandomNumberGenerator.GetBytes(SaltSize);
+
     // Encrypted layout: magic | salt | IV | AES-256-CBC(PKCS7) ciphertext, key = PBKDF2-SHA256(password, salt).
     static byte[] Encrypt(byte[] plain, string password)
     {
-        byte[] salt = RandomNumberGenerator.GetBytes(SaltSize), iv = RandomNumberGenerator.GetBytes(IvSize);
+        byte[] salt = WriteSalt, iv = RandomNumberGenerator.GetBytes(IvSize);
         using var aes = Aes.Create();
         aes.Key = DeriveKey(password, salt);
         byte[] cipher = aes.EncryptCbc(plain, iv);

@@ -45,6 +45,24 @@ namespace UnityEngine
             if (result is IEnumerator routine) StartCoroutine(routine);
         }
 
+        Dictionary<string, Action> frameCalls;
+
+        // The frame messages, through a delegate made once per script and message.
+        internal void CallFrame(string name)
+        {
+            if (frameCalls == null) frameCalls = new Dictionary<string, Action>();
+            if (!frameCalls.TryGetValue(name, out Action call))
+            {
+                MethodInfo m = FindMethod(GetType(), name);
+                call = m == null ? null : m.GetParameters().Length == 0 && m.ReturnType == typeof(void)
+                    ? (Action)m.CreateDelegate(typeof(Action), this) : () => Call(name);
+                frameCalls[name] = call;
+            }
+            if (call == null) return;
+            try { call(); }
+            catch (Exception e) { Runtime.Report(this, name, e); }
+        }
+
         internal override void EngineAwake() { Call("Awake"); }
         internal override void EngineEnable() { Call("OnEnable"); }
         internal override void EngineDisable() { Call("OnDisable"); }

@@ -122,6 +122,8 @@ namespace UnityEngine
         {
             c.owner = this;
             components.Add(c);
+            if (c is MonoBehaviour mb) Runtime.scripts.Add(mb);
+            if (c is IEngineTick) Runtime.tickers.Add(c);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }

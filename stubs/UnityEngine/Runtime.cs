@@ -65,6 +65,8 @@ namespace UnityEngine
                 go.destroyed = true;
             }
             objects.Clear();
+            scripts.Clear();
+            tickers.Clear();
             invokes.Clear();
             coroutines.Clear();
             pendingDestroy.Clear();
@@ -105,10 +107,29 @@ namespace UnityEngine
             }
         }
 
-        static IEnumerable<MonoBehaviour> ActiveScripts()
+        // Scripts and ticking engine components of live objects, in the order they were made.
+        internal static readonly List<MonoBehaviour> scripts = new List<MonoBehaviour>();
+        internal static readonly List<Component> tickers = new List<Component>();
+
+        static List<MonoBehaviour> ActiveScripts()
         {
-            foreach (Component c in SceneComponents())
-                if (c is MonoBehaviour mb && mb.enabled && mb.awoken && mb.gameObject.activeInHierarchy) yield return mb;
+            var active = new List<MonoBehaviour>(scripts.Count);
+            foreach (MonoBehaviour mb in scripts)
+                if (!mb.destroyed && mb.awoken && mb.enabled && mb.gameObject.inScene && mb.gameObject.activeInHierarchy) active.Add(mb);
+            return active;
+        }
+
+        static void SendFrame(string message)
+        {
+            foreach (MonoBehaviour mb in ActiveScripts())
+            {
+                if (!mb.started)
+                {
+                    mb.started = true;
+                    mb.Call("Start");
+                }
+            }
+            foreach (MonoBehaviour mb in ActiveScripts()) if (mb.started) mb.CallFrame(message);
         }
 
         internal static void Report(MonoBehaviour where, string method, Exception e)
@@ -139,19 +160,17 @@ namespace UnityEngine
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                foreach (MonoBehaviour mb in ActiveScripts()) StartIfNeeded(mb);
-                foreach (MonoBehaviour mb in ActiveScripts()) if (mb.started) mb.Call("FixedUpdate");
+                SendFrame("FixedUpdate");
                 Physics2D.Step(Time.fixedDeltaTime);
             }
             Time.deltaTime = dt;
             Time.time += dt;
-            foreach (MonoBehaviour mb in ActiveScripts()) StartIfNeeded(mb);
-            foreach (MonoBehaviour mb in ActiveScripts()) if (mb.started) mb.Call("Update");
+            SendFrame("Update");
             RunInvokes();
             RunCoroutines(false);
-            foreach (Component c in SceneComponents())
-                if (c is IEngineTick t && c.gameObject.activeInHierarchy) t.EngineTick(dt);
-            foreach (MonoBehaviour mb in ActiveScripts()) if (mb.started) mb.Call("LateUpdate");
+            foreach (Component c in tickers.ToArray())
+                if (!c.destroyed && c.gameObject.inScene && c.gameObject.activeInHierarchy) ((IEngineTick)c).EngineTick(dt);
+            foreach (MonoBehaviour mb in ActiveScripts()) if (mb.started) mb.CallFrame("LateUpdate");
             RunCoroutines(true);
             foreach (var (obj, at) in pendingDestroy.ToArray())
                 if (at <= Time.time)
@@ -160,6 +179,8 @@ namespace UnityEngine
                     if (obj) DestroyNow(obj);
                 }
             objects.RemoveAll(o => o.destroyed);
+            scripts.RemoveAll(c => c.destroyed);
+            tickers.RemoveAll(c => c.destroyed);
             if (pendingLoad != null && pendingLoad.allowSceneActivation)
             {
                 AsyncOperation op = pendingLoad;
@@ -167,13 +188,6 @@ namespace UnityEngine
                 LoadScene(op.sceneName);
                 op.isDone = true;
             }
-        }
-
-        static void StartIfNeeded(MonoBehaviour mb)
-        {
-            if (mb.started) return;
-            mb.started = true;
-            mb.Call("Start");
         }
 
         internal static AsyncOperation LoadAsync(string name)
