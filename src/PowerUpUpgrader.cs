@@ -139,7 +139,7 @@ public class PowerUpUpgrader : MonoBehaviour {
         
         //Shield
         Messages[(int)PowerUps.SHIELD, 0] = "Add 4 seconds to the shield!";
-        Messages[(int)PowerUps.SHIELD, 1] = "+15 coins upon destroying obstacles";
+        Messages[(int)PowerUps.SHIELD, 1] = "+10 coins upon destroying obstacles";
         Messages[(int)PowerUps.SHIELD, 2] = "Add 4 seconds to the shield!";
         Messages[(int)PowerUps.SHIELD, 3] = "Attach a coin magnet to attract coins!";
         Messages[(int)PowerUps.SHIELD, 4] = "+10 coins upon destroying obstacles";

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using System.Text;
 using TMPro;
 using UnityEngine;
@@ -12,9 +13,27 @@ public static class GameHost
 {
     public static bool Quitting { get; private set; }
 
+    // The game's static fields as a new process has them, so a start in the same process begins afresh.
+    static readonly List<(FieldInfo field, object value)> firstStatics = new List<(FieldInfo, object)>();
+
+    static GameHost()
+    {
+        foreach (Type type in typeof(GameController).Assembly.GetTypes())
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly && !type.IsGenericTypeDefinition) firstStatics.Add((f, Copy(f.GetValue(null))));
+    }
+
+    static object Copy(object value) { return value is Array a ? a.Clone() : value; }
+
+    public static void ResetStatics()
+    {
+        foreach (var (field, value) in firstStatics) field.SetValue(null, Copy(value));
+    }
+
     public static void Start(string dataFolder)
     {
         Runtime.Reset();
+        ResetStatics();
         Quitting = false;
         Application.persistentDataPath = dataFolder;
         Screen.width = 1920;

@@ -128,7 +128,7 @@ public static class Make
         GameObject go = Ui(name, parent);
         go.AddComponent<Image>().sprite = Art(name);
         var button = go.AddComponent<Button>();
-        foreach (UnityAction a in onClick) UnityEventTools.AddPersistentListener(button.onClick, a);
+        foreach (UnityAction a in onClick) if (a != null) UnityEventTools.AddPersistentListener(button.onClick, a);
         return button;
     }
 }

@@ -244,6 +244,8 @@ namespace UnityEngine
 
         internal void BecomeActive()
         {
+            // A component destroyed by an earlier one's Awake (DestroyImmediate of its object) gets no messages.
+            if (destroyed) return;
             if (!awoken)
             {
                 awoken = true;

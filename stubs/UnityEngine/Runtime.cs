@@ -59,6 +59,10 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The previous app's objects end as Unity ends them (OnDisable, OnDestroy), so nothing they
+            // subscribed to outlives them.
+            foreach (GameObject go in objects.ToArray())
+                if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
             foreach (GameObject go in objects.ToArray())
             {
                 foreach (Component c in go.components) c.destroyed = true;

@@ -5,6 +5,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+static class TestStart
+{
+    // Takes the game's first static values before any test runs.
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void FirstValues() { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(GameHost).TypeHandle); }
+}
+
 // Starts the game's persistent managers in a scene of their own, on a save folder, as the main scene has them.
 static class World
 {
@@ -18,6 +25,7 @@ static class World
     public static void Start(string saveFolder, Action build = null)
     {
         Runtime.Reset();
+        GameHost.ResetStatics();
         Application.persistentDataPath = saveFolder;
         Runtime.RegisterScene("Test", () =>
         {
