@@ -37,6 +37,8 @@ public class PowerUpSpawner : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
+        // A run left through Home or Retry while a power-up ran must not block the new run's pickups.
+        PowerUpInUse = false;
         LandSpawnPositions = new Vector3[LandSpawners.Length];
         WaterSpawnPositions = new Vector3[WaterSpawners.Length];
         // Land positions fill the front of AllPositions and water positions follow, so index i of
