@@ -73,7 +73,7 @@ public class OrcaController : MonoBehaviour
 
         // Speed chosen so the approach from the initial spot to the penguin's x covers the gap in
         // about two seconds, e.g. a gap of 6 gives 3 units per second.
-        XReachSpd = (penguinTransform.position.x-initialX)/2f;
+        XReachSpd = (penguinTransform.position.x-myTransform.position.x)/2f;
     }
 
     /// <summary>
