@@ -35,8 +35,6 @@ namespace EasyMobile
             userLoginSucceeded?.Invoke();
         }
 
-        public static bool IsInitialized() { return signedIn; }
-
         public static void ReportScore(long score, string leaderboardName, Action<bool> callback)
         {
             if (!signedIn || leaderboardName == null)

@@ -24,8 +24,6 @@ namespace EasyMobile
 
         public static void InitializePurchasing() { initialized = true; }
 
-        public static bool IsInitialized() { return initialized; }
-
         public static void Purchase(string productName)
         {
             IAPProduct product = new IAPProduct(productName);

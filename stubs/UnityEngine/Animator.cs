@@ -94,8 +94,6 @@ namespace UnityEngine
             return this;
         }
 
-        public RuntimeAnimatorController Default(string state) { Editable(); defaultState = state; return this; }
-
         // Goes from -> to as soon as the bool parameter equals value (from may be AnyState).
         public RuntimeAnimatorController When(string from, string to, string parameter, bool value)
         {
@@ -161,7 +159,6 @@ namespace UnityEngine
     // Runs the states of the controller it overrides; its clips would only change the look.
     public class AnimatorOverrideController : RuntimeAnimatorController
     {
-        public AnimatorOverrideController() { }
         public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }

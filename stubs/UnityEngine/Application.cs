@@ -1,4 +1,4 @@
-// Stand-in of Unity's Application, Screen, Debug and Input: values the host sets, no device behind them.
+// Stand-in of Unity's Application, Screen and Input: values the host sets, no device behind them.
 using System;
 using System.IO;
 
@@ -9,7 +9,6 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".polar-runner");
         public static event Action quitting;
-        public static void Quit() { Runtime.Quit(); }
         internal static void RaiseQuitting() { quitting?.Invoke(); }
     }
 
@@ -17,14 +16,6 @@ namespace UnityEngine
     {
         public static int width = 1920;
         public static int height = 1080;
-    }
-
-    public static class Debug
-    {
-        public static bool enabled = false;
-        public static void Log(object message) { if (enabled) Console.WriteLine(message); }
-        public static void LogWarning(object message) { if (enabled) Console.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
     }
 
     public static class Input

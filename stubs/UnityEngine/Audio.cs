@@ -29,7 +29,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
         bool playing;
         bool paused;
@@ -37,9 +36,6 @@ namespace UnityEngine
         List<AudioClip> oneShots = new List<AudioClip>();
 
         public bool isPlaying { get { return playing && !paused; } }
-        public float time { get { return position; } set { position = Math.Max(0f, value); } }
-        // Not Unity's: the clips last passed to PlayOneShot, oldest first, so a host or test can see them.
-        public IReadOnlyList<AudioClip> playedOneShots { get { return oneShots; } }
 
         public void Play()
         {
@@ -50,7 +46,6 @@ namespace UnityEngine
         }
 
         public void Pause() { if (playing) paused = true; }
-        public void UnPause() { paused = false; }
 
         public void Stop()
         {
@@ -59,7 +54,6 @@ namespace UnityEngine
             position = 0f;
         }
 
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
             if (clip == null || !isActiveAndEnabled) return;

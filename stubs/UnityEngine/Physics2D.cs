@@ -37,12 +37,6 @@ namespace UnityEngine
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         }
 
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-
         // The body reaches the position at the next physics step.
         public void MovePosition(Vector2 target)
         {
@@ -77,8 +71,6 @@ namespace UnityEngine
         internal Rigidbody2D body;
 
         internal abstract Vector2 BoxSize { get; }
-
-        public Rigidbody2D attachedRigidbody { get { return FindBody(); } }
 
         internal Rigidbody2D FindBody()
         {
@@ -143,7 +135,6 @@ namespace UnityEngine
         public Collider2D otherCollider { get; internal set; }
         public Rigidbody2D rigidbody { get; internal set; }
         public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; } }
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public struct RaycastHit2D
@@ -152,15 +143,6 @@ namespace UnityEngine
         public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
         public float fraction { get; internal set; }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-        public Transform transform
-        {
-            get
-            {
-                Rigidbody2D rb = rigidbody;
-                return rb != null ? rb.transform : collider != null ? collider.transform : null;
-            }
-        }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -170,11 +152,6 @@ namespace UnityEngine
         static readonly string[] names = BuildNames();
         int mask;
 
-        public int value { get { return mask; } set { mask = value; } }
-
-        public static implicit operator int(LayerMask m) { return m.mask; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { mask = v }; }
-
         static string[] BuildNames()
         {
             var n = new string[32];
@@ -183,7 +160,6 @@ namespace UnityEngine
         }
 
         public static int NameToLayer(string layerName) { return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(names, layerName); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
     }
 
     public static class Physics2D

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
         List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { if (call != null) listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         // Removes the listeners added from code; the calls wired in the scene stay, as in Unity.
         public void RemoveAllListeners() { listeners.Clear(); }
 
