@@ -120,6 +120,8 @@ namespace UnityEngine
             components.Add(c);
             if (c is MonoBehaviour mb) Runtime.scripts.Add(mb);
             if (c is IEngineTick) Runtime.tickers.Add(c);
+            if (c is Rigidbody2D rb) Physics2D.bodies.Add(rb);
+            if (c is Collider2D col) Physics2D.colliders.Add(col);
         }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -127,7 +129,6 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
-            c.OnAttached();
             if (inScene && activeInHierarchy && !Runtime.building && c is Behaviour b) b.BecomeActive();
             return c;
         }
@@ -189,7 +190,6 @@ namespace UnityEngine
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public override string name { get { return owner.name; } set { owner.name = value; } }
 
-        internal virtual void OnAttached() { }
         // Called on the copy after Instantiate copied the fields, to reset what a copy must not share.
         internal virtual void AfterClone() { }
 

@@ -48,14 +48,12 @@ namespace UnityEngine
         internal bool Frozen(int axis) { return (constraints & (axis == 0 ? RigidbodyConstraints2D.FreezePositionX : RigidbodyConstraints2D.FreezePositionY)) != 0; }
         internal bool Movable(int axis) { return Dynamic && !Frozen(axis); }
 
-        internal override void OnAttached() { Physics2D.bodies.Add(this); }
         internal override void AfterClone()
         {
             hasMove = false;
             velocity = Vector2.zero;
             liveStep = -1;
             stepColliders.Clear();
-            Physics2D.bodies.Add(this);
         }
     }
 
@@ -107,12 +105,10 @@ namespace UnityEngine
             prevStep = step;
         }
 
-        internal override void OnAttached() { Physics2D.colliders.Add(this); }
         internal override void AfterClone()
         {
             body = null;
             prevStep = liveStep = orderStep = -1;
-            Physics2D.colliders.Add(this);
         }
     }
 

@@ -63,11 +63,6 @@ namespace UnityEngine
             // subscribed to outlives them.
             foreach (GameObject go in objects.ToArray())
                 if (!go.destroyed && go.transform.parent == null) DestroyNow(go);
-            foreach (GameObject go in objects.ToArray())
-            {
-                foreach (Component c in go.components) c.destroyed = true;
-                go.destroyed = true;
-            }
             objects.Clear();
             scripts.Clear();
             tickers.Clear();
