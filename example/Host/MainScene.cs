@@ -34,7 +34,7 @@ public static partial class MainScene
 
     // The persistent managers, on the object GameController keeps with DontDestroyOnLoad; a reload
     // of the scene destroys the new copy.
-    static void Managers()
+    public static void Managers()
     {
         managers = Make.Obj("GameController", null, typeof(StoredData), typeof(GameController), typeof(EasyMobileInit),
             typeof(AudioSource), typeof(AudioController), typeof(StatContoller), typeof(ChallengeController),

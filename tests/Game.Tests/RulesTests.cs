@@ -106,10 +106,6 @@ public class RulesTests
     {
         World.Start(World.NewSaveFolder());
         var purchase = UnityEngine.Object.FindObjectOfType<Item>();
-        purchase.hatSprites = Sprites((int)Item.HatTypes.SIZE);
-        purchase.bodySprites = Sprites((int)Item.BodyTypes.SIZE);
-        purchase.feetSprites = Sprites((int)Item.FeetTypes.SIZE);
-        purchase.capeSprites = Sprites((int)Item.CapeTypes.SIZE);
         for (int i = 0; i < (int)Item.HatTypes.SIZE; i++) if (i != 3) Item.PurchaseItem((Item.HatTypes)i, 0);
         for (int i = 0; i < (int)Item.BodyTypes.SIZE; i++) Item.PurchaseItem((Item.BodyTypes)i, 0);
         for (int i = 0; i < (int)Item.FeetTypes.SIZE; i++) Item.PurchaseItem((Item.FeetTypes)i, 0);
@@ -119,12 +115,5 @@ public class RulesTests
         Assert.Same(purchase.hatSprites[3], won[0]);
         Assert.Null(won[1]);
         Assert.True(Item.GetUnlocked((Item.HatTypes)3));
-    }
-
-    static Sprite[] Sprites(int count)
-    {
-        var sprites = new Sprite[count];
-        for (int i = 0; i < count; i++) sprites[i] = Sprite.Create(new Texture2D(8, 8), new Rect(0, 0, 8, 8), new Vector2(0.5f, 0.5f));
-        return sprites;
     }
 }

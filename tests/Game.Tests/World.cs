@@ -22,18 +22,12 @@ static class World
         return dir;
     }
 
-    public static void Start(string saveFolder, Action build = null)
+    public static void Start(string saveFolder)
     {
         Runtime.Reset();
         GameHost.ResetStatics();
         Application.persistentDataPath = saveFolder;
-        Runtime.RegisterScene("Test", () =>
-        {
-            var managers = new GameObject("GameController", typeof(StoredData), typeof(GameController), typeof(AudioSource),
-                typeof(AudioController), typeof(EasyMobileInit), typeof(StatContoller), typeof(ChallengeController),
-                typeof(PenguinItemPurchase), typeof(PowerUpUpgrader), typeof(GoldPurchaseController), typeof(DailyRewards));
-            build?.Invoke();
-        });
+        Runtime.RegisterScene("Test", MainScene.Managers);
         Runtime.LoadScene("Test");
         Frames(2);
     }
