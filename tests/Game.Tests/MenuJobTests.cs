@@ -239,18 +239,7 @@ public class MenuJobTests
         Assert.Equal(0f, AudioListener.volume);
 
         Assert.Contains("MessageText: Could not restore any purchases.", Play.Run("click Restore", "show"));
-        TextWriter console = Console.Out;
-        var board = new StringWriter();
-        Console.SetOut(board);
-        try
-        {
-            Play.Run("click Close", "click Leaderboard");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("[EasyMobile] Leaderboard", board.ToString());
+        Assert.Contains("[EasyMobile] Leaderboard", Printed("click Close", "click Leaderboard"));
         Play.Run("quit");
 
         StoredData.SaveData(StoredData.dataTypes.TUTORIAL_SEQUENCE, 3);
@@ -308,19 +297,9 @@ public class MenuJobTests
         string save = World.NewSaveFolder();
         Launch(save);
         Play.Run("wait 15", "click DayOne", "click MyPenguin", "wait 2");
-        TextWriter console = Console.Out;
-        var shared = new StringWriter();
-        Console.SetOut(shared);
-        try
-        {
-            Play.Run("click Share", "wait 0.1");
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        string shared = Printed("click Share", "wait 0.1");
         string png = Path.Combine(save, "PolarRun_MyPenguin.png");
-        Assert.Contains("Share image " + png + ": Play Polar Run with me!", shared.ToString());
+        Assert.Contains("Share image " + png + ": Play Polar Run with me!", shared);
         byte[] file = File.ReadAllBytes(png);
         var share = UnityEngine.Object.FindObjectOfType<ShareFunction>();
         Assert.Equal(share.Width.position.x - share.InitialX.position.x, (file[16] << 24) | (file[17] << 16) | (file[18] << 8) | file[19]);
@@ -366,6 +345,23 @@ public class MenuJobTests
         Assert.Equal(1, StoredData.GetInt(StoredData.dataTypes.TUTORIAL_SEQUENCE));
         Assert.Equal(DailyRewards.DAY.TWO, DailyRewards.currentDay);
         Play.Run("click Settings", "wait 2", "click Music");
+    }
+
+    // What the stand-ins print to the console while the commands run.
+    static string Printed(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        var printed = new StringWriter();
+        Console.SetOut(printed);
+        try
+        {
+            Play.Run(commands);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return printed.ToString();
     }
 
     // Starts the host on a fixed seed.
