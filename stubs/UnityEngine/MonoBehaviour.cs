@@ -25,8 +25,6 @@ namespace UnityEngine
             return found;
         }
 
-        internal bool HasMethod(string name) { return FindMethod(GetType(), name) != null; }
-
         // Calls the named method with the argument if it takes one; an exception is reported and play goes on.
         internal void Call(string name, object arg = null)
         {
