@@ -359,7 +359,6 @@ namespace UnityEngine
         {
             bool rect = source.transform is RectTransform;
             var copy = new GameObject(source.name, rect ? new[] { typeof(RectTransform) } : Type.EmptyTypes);
-            copy.isPrefab = buildingPrefab;
             copy.tag = source.tag;
             copy.layer = source.layer;
             copy.activeSelfValue = source.activeSelf;
