@@ -8,7 +8,7 @@ public static class Program
     {
         int at = Array.IndexOf(args, "--data");
         string data = at >= 0 && at + 1 < args.Length ? args[at + 1]
-            : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".polar-runner");
+            : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".penguin-runner");
         GameHost.Start(data);
         string line;
         while (!GameHost.Quitting && (line = Console.ReadLine()) != null)

@@ -14,7 +14,6 @@ namespace EasyMobile
 
     public static class InAppPurchasing
     {
-        static bool initialized;
         static readonly HashSet<string> paid = new HashSet<string>();
 
         public static event Action<IAPProduct> PurchaseCompleted;
@@ -22,7 +21,7 @@ namespace EasyMobile
         public static event Action RestoreCompleted;
         public static event Action RestoreFailed;
 
-        public static void InitializePurchasing() { initialized = true; }
+        public static void InitializePurchasing() { }
 
         public static void Purchase(string productName)
         {

@@ -1,13 +1,12 @@
 // Stand-in of Unity's Application, Screen and Input: values the host sets, no device behind them.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {
     public static class Application
     {
         public static int targetFrameRate = -1;
-        public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".polar-runner");
+        public static string persistentDataPath;
         public static event Action quitting;
         internal static void RaiseQuitting() { quitting?.Invoke(); }
     }

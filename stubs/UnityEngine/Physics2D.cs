@@ -146,7 +146,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         static readonly string[] names = BuildNames();
-        int mask;
 
         static string[] BuildNames()
         {
