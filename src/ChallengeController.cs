@@ -397,14 +397,16 @@ public class ChallengeController : MonoBehaviour {
         StoredData.SaveData(challengeListStr[currentID[(int)id]], challengeList[currentID[(int)id]]);
 
         // Wraps after the last enum entry. This relies on DESTROY_WITH_CANNON staying last. The
-        // next goal can be the one already shown in the other slot. The level and target it loads
+        // goal already shown in the other slot is passed over. The level and target it loads
         // come from challengeList, but its progress starts at zero.
-        if (lastUsedID == (int)ChallengeListID.DESTROY_WITH_CANNON) {
-            lastUsedID = (int)ChallengeListID.DISTANCE_LAND;
-        }
-        else {
-            lastUsedID++;
-        }
+        do {
+            if (lastUsedID == (int)ChallengeListID.DESTROY_WITH_CANNON) {
+                lastUsedID = (int)ChallengeListID.DISTANCE_LAND;
+            }
+            else {
+                lastUsedID++;
+            }
+        } while (lastUsedID == currentID[1 - (int)id]);
         currentID[(int)id] = lastUsedID;
 
         // Starts the new goal's display counter at zero, whatever currentAmount is stored for it.

@@ -403,7 +403,7 @@ public class EasyMobileInit : MonoBehaviour
 		//CHECK TO SEE IF WE SHOULD EVEN BE RATED
 		if (StoreReview.IsRatingRequestDisabled())
 		{
-			GameRated = false;
+			GameRated = true;
 			StoredData.SaveData(StoredData.dataTypes.GAME_RATED, true);
 		}
 

@@ -85,8 +85,6 @@ public class Splash : MonoBehaviour
                 timer += Time.deltaTime;
             }
 
-            timer += Time.deltaTime;
-
             if (timer >= MinTime / 2f)
             {
                 pengiun.initialize = true;

@@ -55,6 +55,7 @@ public class StoredData : MonoBehaviour
         if(GameController.GM != null)
         {
             DestroyImmediate(gameObject);
+            return;
         }
 
         eS3Settings = new ES3Settings(ES3.EncryptionType.AES, "ENCRYPTION_PASSWORD_PLACEHOLDER");
@@ -68,42 +69,42 @@ public class StoredData : MonoBehaviour
 
     private static void LoadSequence()
     {
-        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.COINS]))
+        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.COINS], StoredData.fileName, eS3Settings))
         {
             SaveData(StoredData.dataTypes.COINS, 0);
         }
 
-        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.OWNED_EGGS]))
+        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.OWNED_EGGS], StoredData.fileName, eS3Settings))
         {
             SaveData(StoredData.dataTypes.OWNED_EGGS, 0);
         }
 
-        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.AD_FREE]))
+        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.AD_FREE], StoredData.fileName, eS3Settings))
         {
             SaveData(StoredData.dataTypes.AD_FREE, false);
         }
 
-        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.INITIAL_EGG]))
+        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.INITIAL_EGG], StoredData.fileName, eS3Settings))
         {
             SaveData(StoredData.dataTypes.INITIAL_EGG, true);
         }
 
-        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.LAST_RATE_DATE]))
+        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.LAST_RATE_DATE], StoredData.fileName, eS3Settings))
         {
             SaveData(StoredData.dataTypes.LAST_RATE_DATE, DateTime.Today.AddDays(-1));
         }
 
-        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.GAME_RATED]))
+        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.GAME_RATED], StoredData.fileName, eS3Settings))
         {
             SaveData(StoredData.dataTypes.GAME_RATED, false);
         }
 
-        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.LAST_PLAY]))
+        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.LAST_PLAY], StoredData.fileName, eS3Settings))
         {
             SaveData(StoredData.dataTypes.LAST_PLAY, DateTime.Today.AddDays(-1));
         }
 
-        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.CURRENT_DAY]))
+        if(!ES3.KeyExists(dataTypesS[(int)StoredData.dataTypes.CURRENT_DAY], StoredData.fileName, eS3Settings))
         {
             SaveData(StoredData.dataTypes.CURRENT_DAY, 0);
         }
@@ -136,37 +137,37 @@ public class StoredData : MonoBehaviour
 
     public static int GetInt(dataTypes type)
     {
-        if(!ES3.KeyExists(dataTypesS[(int)type]))
+        if(!ES3.KeyExists(dataTypesS[(int)type], StoredData.fileName, eS3Settings))
         {
             SaveData(type, 0);
             return -1;
         }
-        return ES3.Load<int>(dataTypesS[(int)type]);
+        return ES3.Load<int>(dataTypesS[(int)type], StoredData.fileName, eS3Settings);
     }
 
     public static bool GetBool(dataTypes type)
     {
-        if(!ES3.KeyExists(dataTypesS[(int)type]))
+        if(!ES3.KeyExists(dataTypesS[(int)type], StoredData.fileName, eS3Settings))
         {
             SaveData(type, false);
             return false;
         }
-        return ES3.Load<bool>(dataTypesS[(int)type]);
+        return ES3.Load<bool>(dataTypesS[(int)type], StoredData.fileName, eS3Settings);
     }
 
     public static DateTime GetDateTime(dataTypes type)
     {
-        if(!ES3.KeyExists(dataTypesS[(int)type]))
+        if(!ES3.KeyExists(dataTypesS[(int)type], StoredData.fileName, eS3Settings))
         {
             SaveData(type, DateTime.Today);
             return DateTime.Today;
         }
-        return ES3.Load<DateTime>(dataTypesS[(int)type]);
+        return ES3.Load<DateTime>(dataTypesS[(int)type], StoredData.fileName, eS3Settings);
     }
 
     public static bool GetExists(dataTypes type)
     {
-        return ES3.KeyExists(dataTypesS[(int)type]);
+        return ES3.KeyExists(dataTypesS[(int)type], StoredData.fileName, eS3Settings);
     }
 
     public static void SaveData(string type, int value)
@@ -186,31 +187,31 @@ public class StoredData : MonoBehaviour
 
     public static ChallengeController.ChallengeListProperties GetChallengeList(string type)
     {
-        return ES3.Load<ChallengeController.ChallengeListProperties>(type);
+        return ES3.Load<ChallengeController.ChallengeListProperties>(type, StoredData.fileName, eS3Settings);
     }
 
     public static int GetInt(string type)
     {
-        if(!ES3.KeyExists(type))
+        if(!ES3.KeyExists(type, StoredData.fileName, eS3Settings))
         {
             SaveData(type, 0);
             return -1;
         }
-        return ES3.Load<int>(type);
+        return ES3.Load<int>(type, StoredData.fileName, eS3Settings);
     }
 
     public static bool GetBool(string type)
     {
-        if(!ES3.KeyExists(type))
+        if(!ES3.KeyExists(type, StoredData.fileName, eS3Settings))
         {
             SaveData(type, false);
             return false;
         }
-        return ES3.Load<bool>(type);
+        return ES3.Load<bool>(type, StoredData.fileName, eS3Settings);
     }
 
     public static bool GetExists(string type)
     {
-        return ES3.KeyExists(type);
+        return ES3.KeyExists(type, StoredData.fileName, eS3Settings);
     }
 }

@@ -9,7 +9,6 @@ using System.Text.Json;
 
 public class ES3Settings
 {
-    public string location = "data.es3";
     public ES3.EncryptionType encryptionType = ES3.EncryptionType.None;
     public string encryptionPassword = "";
 
@@ -29,7 +28,6 @@ public class ES3Settings
             throw new FileNotFoundException("Easy Save default settings file is missing: " + path, path);
         var d = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path));
         var s = new ES3Settings();
-        if (d.TryGetValue("location", out var loc)) s.location = loc;
         if (d.TryGetValue("encryptionType", out var enc)) s.encryptionType = Enum.Parse<ES3.EncryptionType>(enc, true);
         if (d.TryGetValue("encryptionPassword", out var pw)) s.encryptionPassword = pw;
         return s;
@@ -47,10 +45,9 @@ public static class ES3
 
     public static bool FileExists(string file) { return File.Exists(PathOf(file)); }
 
-    public static bool KeyExists(string key)
+    public static bool KeyExists(string key, string file, ES3Settings settings)
     {
-        var s = ES3Settings.LoadDefaults();
-        var data = Read(s.location, s);
+        var data = Read(file, settings);
         return data != null && data.ContainsKey(key);
     }
 
@@ -61,12 +58,11 @@ public static class ES3
         Write(file, settings, data);
     }
 
-    public static T Load<T>(string key)
+    public static T Load<T>(string key, string file, ES3Settings settings)
     {
-        var s = ES3Settings.LoadDefaults();
-        var data = Read(s.location, s);
-        if (data == null) throw new FileNotFoundException("File \"" + PathOf(s.location) + "\" could not be found.");
-        if (!data.TryGetValue(key, out var v)) throw new KeyNotFoundException("Key \"" + key + "\" was not found in file \"" + s.location + "\".");
+        var data = Read(file, settings);
+        if (data == null) throw new FileNotFoundException("File \"" + PathOf(file) + "\" could not be found.");
+        if (!data.TryGetValue(key, out var v)) throw new KeyNotFoundException("Key \"" + key + "\" was not found in file \"" + file + "\".");
         return Convert<T>(key, v);
     }
 

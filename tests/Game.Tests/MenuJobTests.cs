@@ -204,6 +204,14 @@ public class MenuJobTests
         Assert.Contains("ChallengeOneTitle: Swim a distance of 2500", paid);
         Assert.Contains("ChallengeOneProgress: 0 / 2500", paid);
         Assert.Equal(coins + 250, GameController.TotalCoins);
+
+        // Slot two goes round the whole rotation and passes over the goal slot one holds.
+        for (int i = 0; i < 16; i++)
+        {
+            foreach (var goal in Enum.GetValues<ChallengeController.ChallengeListID>())
+                if (goal != ChallengeController.ChallengeListID.DISTANCE_SWIM) ChallengeController.IncreaseWithID(goal, 100000);
+            Assert.DoesNotContain("ChallengeTwoTitle: Swim", Play.Run("click ChallengeTwo", "show"));
+        }
     }
 
     [Fact]

@@ -19,8 +19,8 @@ public class RunJobTests
         string save = World.NewSaveFolder();
         GameHost.Start(save);
         if (tutorialDone) StoredData.SaveData(StoredData.dataTypes.TUTORIAL_SEQUENCE, 3);
-        UnityEngine.Random.InitState(seed);
         Play.Run("wait 15", "click DayOne");
+        UnityEngine.Random.InitState(seed);
         return save;
     }
 
@@ -384,8 +384,9 @@ public class RunJobTests
     {
         Launch(4);
         Quiet();
-        Play.Run("click Play", "wait 5");
         var coins = MainScene.level.GetComponentInChildren<CoinSpawner>();
+        coins.CoinSpawnProbability = -1;
+        Play.Run("click Play", "wait 5");
         float land = MainScene.level.GetComponentInChildren<PowerUpSpawner>().GetLandSpawners()[0].y;
         GameObject[] fish = coins.SecondCoins.Concat(coins.ThirdCoins).Concat(coins.NonStackableCoins.Take(1)).ToArray();
         // A coin over the penguin's head passes by, the rest are picked up.
