@@ -131,4 +131,24 @@ public class PowerUpTests
         Assert.Equal(wings, Penguin.GetPowerupUse());
         Assert.False(Penguin.GetTripped());
     }
+
+    // Snowmobile level 2 carries a cannon of 3 shots, fired through the crosshair; then the crosshair stays off.
+    [Fact]
+    public void ASnowmobilesCannonFiresItsBoughtShotsThenNoMore()
+    {
+        StartRun("Upgrade_SNOW_MOBILE", "Upgrade_SNOW_MOBILE");
+        GameObject snowmobile = PickUp(PType.SNOW_MOBILE, 3);
+        var crosshair = UnityEngine.Object.FindObjectOfType<CrosshairController>();
+        for (int shot = 0; shot < 3; shot++)
+        {
+            Assert.Equal("", Play.Run("pointer 0.9 0.1", "click Crosshair", "wait 0.1"));
+            Assert.NotNull(UnityEngine.Object.FindObjectOfType<MissileController>());
+            for (int i = 0; i < 600 && UnityEngine.Object.FindObjectOfType<MissileController>() != null; i++) GameHost.Wait(1f / 60);
+            Play.Run("wait 0.1");
+        }
+        Assert.Equal(snowmobile, Penguin.GetPowerupUse());
+        Assert.False(crosshair.CheckActive());
+        Assert.StartsWith("error", Play.Run("click Crosshair", "wait 0.1"));
+        Assert.Null(UnityEngine.Object.FindObjectOfType<MissileController>());
+    }
 }
