@@ -60,9 +60,8 @@ public class PowerUpInformation : MonoBehaviour {
                 }
                 else
                 {
-                    // This writes MAX_PROBABILITY into the increase slot, not the probability; the
-                    // current value is left where it stopped.
-                    PickupInfo[i, (int)PInfo.PROBABILITY_INCREASE] = PickupInfo[i, (int)PInfo.MAX_PROBABILITY];
+                    // Clamps an overshoot from the last increment back to the maximum.
+                    PickupInfo[i, (int)PInfo.CURRENT_PROBABILITY] = PickupInfo[i, (int)PInfo.MAX_PROBABILITY];
                 }
             }
         }

@@ -303,8 +303,7 @@ public class PowerUpOptions : MonoBehaviour
 
     void ReturnToSize()
     {
-        // Shrinks back toward unit scale, not toward originalScale, while Update compares against
-        // originalScale.
-        myTransform.localScale = Vector3.SmoothDamp(myTransform.localScale, new Vector3(1, 1, 1), ref refVec, timeToSize);
+        // Grows back toward originalScale, which Update compares against.
+        myTransform.localScale = Vector3.SmoothDamp(myTransform.localScale, originalScale, ref refVec, timeToSize);
     }
 }

@@ -50,7 +50,7 @@ public class SnowmobileRotation : MonoBehaviour
             z = Mathf.SmoothDamp(z, zTargetDown, ref zRefD, zDampDown);
             myTransform.rotation = Quaternion.Euler(0, 0, z);
         }
-        else if (myTransform.rotation.z > 0)
+        else if (myTransform.rotation.z != 0)
         {
             z = Mathf.SmoothDamp(z, 0, ref zRefR, zDamp);
             myTransform.rotation = Quaternion.Euler(0, 0, z);
