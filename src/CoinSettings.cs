@@ -57,7 +57,7 @@ public class CoinSettings : MonoBehaviour {
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if(collision.tag == "Player")
+        if(collision.tag == "Player" && enabled)
         {
             AudioController.PlayOneShot(CoinPickup);
             ActOnPick();
@@ -88,7 +88,7 @@ public class CoinSettings : MonoBehaviour {
         // Instantiate explosions
         if (BlowUpParticle != null)
         {
-            Instantiate(BlowUpParticle, (centerOnChild ? GetComponentInChildren<Transform>().position : transform.position) + center, BlowUpParticle.transform.rotation);
+            Instantiate(BlowUpParticle, (centerOnChild ? transform.GetChild(0).position : transform.position) + center, BlowUpParticle.transform.rotation);
         }
         DestroyFunc();
     }
@@ -99,7 +99,8 @@ public class CoinSettings : MonoBehaviour {
         if (OpenedChest)
         {
             GetComponent<SpriteRenderer>().sprite = OpenedChest;
-            // Disabling the script stops the magnet from moving the opened chest.
+            // Disabling the script stops the magnet from moving the opened chest, and a player
+            // entering it from picking it up again.
             enabled = false;
         }
         // If coin, destroy

@@ -72,7 +72,7 @@ public class JellyfishController : MonoBehaviour
         {
             if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).IsTag("Jellyfish_Swim"))
             {
-                if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= animator.GetCurrentAnimatorStateInfo(BASE_LAYER).length * TIME_TO_DESTROY)
+                if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= TIME_TO_DESTROY)
                 {
                     hopping = true;
                     animator.Play("ANIM_JellyfishHop");
@@ -88,7 +88,7 @@ public class JellyfishController : MonoBehaviour
         {
             if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).IsTag("Jellyfish_Hop"))
             {
-                if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= animator.GetCurrentAnimatorStateInfo(BASE_LAYER).length * TIME_TO_DESTROY)
+                if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= TIME_TO_DESTROY)
                 {
                     // Applied once the hop clip passes 90%; the drift then eases it back.
                     myBody.velocity = new Vector2(1, HOP_SPEED);

@@ -45,7 +45,7 @@ public class PenguinInitial : MonoBehaviour {
             GetComponent<PenguinAnimation>().SetTired(true);
             // Uses the same delay as StartGame, so the hop and the game start land together.
             Invoke("MoveBear", StartGameTime);
-        } else {
+        } else if (!start) {
             myTransform.position += new Vector3(movementSpeed * Time.deltaTime, 0);
         }
 

@@ -94,6 +94,7 @@ public class PenguinPhysics : MonoBehaviour
         // Kept so gravity scaling always starts from the inspector value, not from a value already
         // changed in water.
         initialGravityScale = myBody.gravityScale;
+        currentGravity = initialGravityScale;
 
         //Adds to the base gravity depending on the level speed
         GravityAddRatio = levelController.MaxGameSpeed - levelController.InitialGameSpeed;

@@ -355,6 +355,27 @@ public class RunJobTests
     }
 
     [Fact]
+    public void AJellyfishNearThePenguinPushesOffAtTheEndOfItsHop()
+    {
+        Launch(3);
+        Quiet();
+        Play.Run("click Play");
+        Until(PenguinState.State.WATER);
+        GameObject prefab = MainScene.level.GetComponentInChildren<WaterObstacleInformation>().Obstacles.First(o => o.name == "PinkJellyfish");
+        GameObject jelly = Spawn(prefab, 8, MainScene.level.GetComponentInChildren<WaterObstacleSpawner>().spawners[2].position.y);
+        var body = jelly.GetComponent<Rigidbody2D>();
+        float hop = 0, push = 0;
+        for (int i = 0; i < 180 && push == 0; i++)
+        {
+            GameHost.Wait(1f / 60);
+            if (hop == 0 && Playing(jelly, "ANIM_JellyfishHop")) hop = Time.time;
+            if (body.velocity.y > 5) push = Time.time;
+        }
+        // The hop clip lasts half a second; the push comes at 90% of it.
+        Assert.InRange(push - hop, 0.4f, 0.5f);
+    }
+
+    [Fact]
     public void AnOrcaComesInBehindThePenguinWaitsThenDashesIntoIt()
     {
         Launch(3);
@@ -431,12 +452,19 @@ public class RunJobTests
         GameObject chest = UnityEngine.Object.Instantiate(sand.MoneyChest, blocks[0]);
         GameObject weed = UnityEngine.Object.Instantiate(sand.Artifact, blocks[1]);
         weed.GetComponent<SandArtifactController>().SetType(SandArtifactController.ARTIFACT_TYPE.SEA_WEED, 0);
+        // An eel laid in the sand over a chest opens it empty; it is gone before it launches.
+        GameObject emptied = UnityEngine.Object.Instantiate(sand.MoneyChest, blocks[2]);
+        GameObject eel = UnityEngine.Object.Instantiate(enemies.First(o => o.name == "Eel"), blocks[2].position + new Vector3(0, 1.5f), Quaternion.identity);
+        Play.Run("wait 0.1");
+        UnityEngine.Object.Destroy(eel);
+        Assert.Equal(sand.MoneyChest.GetComponent<CoinSettings>().OpenedChest, emptied.GetComponent<SpriteRenderer>().sprite);
         // Sea-floor rocks trip a penguin that swims into them: none lies in the way this time.
         foreach (SandArtifactController rock in UnityEngine.Object.FindObjectsOfType<SandArtifactController>())
             if (rock.GetComponent<ObstacleOptions>().enabled) UnityEngine.Object.Destroy(rock.gameObject);
         Play.Run("pointer 0.5 0.08", "down 0", "wait 1", "up 0", "wait 1");
         Assert.Equal(gold + 2 + 50 + 100, LevelControl.GetCoins());
         Assert.Equal(sand.MoneyChest.GetComponent<CoinSettings>().OpenedChest, chest.GetComponent<SpriteRenderer>().sprite);
+        Assert.True(emptied.transform.position.x < MainScene.penguin.transform.position.x);
         Assert.True(weed == null);
         string pop = sand.Artifact.GetComponent<SandArtifactController>().pop.name + "(Clone)";
         Assert.Contains(UnityEngine.Object.FindObjectsOfType<ParticleSystem>(), p => p.name == pop);
