@@ -46,8 +46,8 @@ public class BRAnimationController : MonoBehaviour
         if (activated && !canBreakNext)
         {
             // Particles and the canBreakNext signal fire once the animation passes 15% of its
-            // length, scaled by the clip length.
-            if (myAnim.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= myAnim.GetCurrentAnimatorStateInfo(BASE_LAYER).length * TIME_TO_DESTROY)
+            // length.
+            if (myAnim.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= TIME_TO_DESTROY)
             {
                 CreateParticles();
                 canBreakNext = true;

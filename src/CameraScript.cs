@@ -128,8 +128,11 @@ public class CameraScript : MonoBehaviour
     {
         shakeDuration = shakeDur;
         initialShakeDuration = shakeDuration;
-        // A new call restarts the shake from the current position and duration.
-        originalPos = myTransform.position;
+        // A new call restarts the shake at full strength for the new duration, around the
+        // position it started from if one is still running.
+        if (!shakeAct)
+            originalPos = myTransform.position;
+        shakeAmount = initialShakeAmount;
         shakeAct = true;
     }
 

@@ -73,7 +73,7 @@ public class EelController : MonoBehaviour
             {
                 // Starts moving after 90% of the launch clip; if the clip is already gone, it
                 // starts at once.
-                if (myAnimator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= myAnimator.GetCurrentAnimatorStateInfo(BASE_LAYER).length * TIME_TO_DESTROY) 
+                if (myAnimator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= TIME_TO_DESTROY) 
                 {
                     move = true;
                 }
@@ -90,7 +90,7 @@ public class EelController : MonoBehaviour
         // Runs in LateUpdate so it overrides any movement this frame.
         myTransform.position = new Vector2(myTransform.position.x, Mathf.Clamp(myTransform.position.y, BOTTOM_LINE, WATER_LINE));
 
-        if (myTransform.position.y > WATER_LINE || myTransform.position.y < BOTTOM_LINE || myTransform.position.x < PENGUIN_X)
+        if (myTransform.position.y >= WATER_LINE || myTransform.position.y <= BOTTOM_LINE || myTransform.position.x < PENGUIN_X)
         {
             transform.rotation = new Quaternion(0f, 0f, Mathf.SmoothDamp(myTransform.rotation.z, 0f, ref ReferenceAngle, 0.4f), Quaternion.identity.w);
         }

@@ -374,10 +374,13 @@ public class LevelCreator : MonoBehaviour
         else if(FloorToSpawn[blockCount] != RegularFloor) //special floor is spawning so spawn 2 more special blocks, then regular ones
         {
             GameObject tempFloor = FloorToSpawn[blockCount];
+            GameObject lastFloor = FloorToSpawn[blockCount - 1];
             // Rebuilding the array with blockCount + 5 entries shortens the current terrain to
-            // five more blocks; earlier entries are left null but are never read again.
+            // five more blocks; the last spawned entry is kept for the sides and the broken block,
+            // earlier ones are left null but are never read again.
             blocksToSpawn = blockCount + addToBlcks;
             FloorToSpawn = new GameObject[blocksToSpawn];
+            FloorToSpawn[blockCount - 1] = lastFloor;
             FloorToSpawn[blockCount] = tempFloor;
             // The special run gets two more blocks so it ends with a proper right edge before
             // regular floor.

@@ -24,7 +24,7 @@ public class Obstacle : MonoBehaviour
             int rand = (int)Mathf.Round(Random.value);
             if (rand == 1)
             {
-                transform.localScale = new Vector3(transform.localScale.x * -1f, transform.localScale.y);
+                transform.localScale = new Vector3(transform.localScale.x * -1f, transform.localScale.y, transform.localScale.z);
             }
         }
     }
