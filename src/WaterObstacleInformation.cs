@@ -65,9 +65,8 @@ public class WaterObstacleInformation : MonoBehaviour {
                     }
                     else
                     {
-                        // Once at max the increase slot is overwritten with the max value; the
-                        // probability itself stops growing.
-                        ObstacleInfo[i, (int)OInfo.PROBABILITY_INCREASE] = ObstacleInfo[i, (int)OInfo.MAX_PROBABILITY];
+                        // Clamps an overshoot from the last increment back to the maximum.
+                        ObstacleInfo[i, (int)OInfo.CURRENT_PROBABILITY] = ObstacleInfo[i, (int)OInfo.MAX_PROBABILITY];
                     }
 
                     // See time till distance is available

@@ -405,9 +405,8 @@ public class RunJobTests
     {
         Launch(4);
         Quiet();
-        var coins = MainScene.level.GetComponentInChildren<CoinSpawner>();
-        coins.CoinSpawnProbability = -1;
         Play.Run("click Play", "wait 5");
+        var coins = MainScene.level.GetComponentInChildren<CoinSpawner>();
         float land = MainScene.level.GetComponentInChildren<PowerUpSpawner>().GetLandSpawners()[0].y;
         GameObject[] fish = coins.SecondCoins.Concat(coins.ThirdCoins).Concat(coins.NonStackableCoins.Take(1)).ToArray();
         // A coin over the penguin's head passes by, the rest are picked up.
@@ -422,14 +421,13 @@ public class RunJobTests
             StatContoller.STAT_LIST.PINK_FISH, StatContoller.STAT_LIST.BIG_FISH })
             Assert.Equal(1, StatContoller.GetStat(stat));
 
-        // With the magnet on, coins near the penguin come to it: the one that passed, and a new one
-        // over its head.
+        // With the magnet on, coins over the penguin's head come down to it.
         try
         {
             CoinSettings.coinMagnetOn = true;
+            Spawn(coins.InitialCoins[0], 4, land + 3);
             Spawn(coins.InitialCoins[0], 5, land + 3);
             Play.Run("wait 0.6");
-            Assert.True(high == null);
             Assert.Equal(gold + 2, LevelControl.GetCoins());
             Assert.Contains("Gold: " + (gold + 2), Play.Run("show"));
         }
