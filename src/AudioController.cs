@@ -14,7 +14,7 @@ public class AudioController : MonoBehaviour {
     public const float EFFECT_VOLUME = 0.2f;
     const float WAIT_TIME = 0.5f;
     AudioClip fadeToClip;
-    float FADE_SPEED = 1.5f;
+    float fadeDuration = 1.5f;
 
     void Start()
     {
@@ -66,7 +66,7 @@ public class AudioController : MonoBehaviour {
         fadeToClip = clip;
         // Resume runs after the first fade's expected length plus a pause; after that first fade
         // the fade itself gets shorter, so the pause before playback grows.
-        Invoke("Resume", FADE_SPEED + WAIT_TIME);
+        Invoke("Resume", fadeDuration + WAIT_TIME);
     }
 
     void Resume()
@@ -99,18 +99,18 @@ public class AudioController : MonoBehaviour {
     {
         while (audioSource.volume > 0.0f)
         {
-            // Unscaled time keeps the fade running while the game is paused; at speed 1.5 a full
+            // Unscaled time keeps the fade running while the game is paused; with fadeDuration 1.5 a full
             // fade takes about 1.5 seconds.
-            float change = GameController.SmoothUnscaledDeltaTime() / FADE_SPEED;
+            float change = GameController.SmoothUnscaledDeltaTime() / fadeDuration;
             audioSource.volume = Mathf.Clamp01(audioSource.volume - change);
             yield return new WaitForEndOfFrame();
         }
 
         // Swapping the clip here stops playback, so Resume restarts it; volume is reset to full,
-        // and later fades use the shorter speed.
+        // and later fades use the shorter duration.
         audioSource.clip = fadeToClip;
         audioSource.volume = 1.0f;
-        FADE_SPEED = 1f;
+        fadeDuration = 1f;
     }
 
     public static void PlayOneShot(AudioClip clip)

@@ -20,7 +20,7 @@ public class BRAnimationController : MonoBehaviour
     public bool canBreakNext;
 
 
-    private const float TIME_TO_DESTROY = 0.15f;
+    private const float BREAK_NEXT_TIME = 0.15f;
     private const int BASE_LAYER = 0;
     private const float ANIMATOR_SPEED = 1.5f;
 
@@ -47,7 +47,7 @@ public class BRAnimationController : MonoBehaviour
         {
             // Particles and the canBreakNext signal fire once the animation passes 15% of its
             // length.
-            if (myAnim.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= TIME_TO_DESTROY)
+            if (myAnim.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= BREAK_NEXT_TIME)
             {
                 CreateParticles();
                 canBreakNext = true;
@@ -61,18 +61,18 @@ public class BRAnimationController : MonoBehaviour
         if (bottom) return;
 
         // Particles sit mid-sprite, or at 75% or 25% of its width on a left or right end piece.
-        float xPos = 0.5f;
+        float widthFraction = 0.5f;
 
         if (mySide == FloorSettings.Side.LEFT)
         {
-            xPos = 0.75f;
+            widthFraction = 0.75f;
         }
         if(mySide == FloorSettings.Side.RIGHT)
         {
-            xPos = 0.25f;
+            widthFraction = 0.25f;
         }
 
-        float particleX = transform.position.x + (activeSprite.bounds.size.x * xPos);
+        float particleX = transform.position.x + (activeSprite.bounds.size.x * widthFraction);
         float particleY = transform.position.y + (activeSprite.bounds.size.y / 2f);
 
         Vector3 particlePos = new Vector3(particleX, particleY);

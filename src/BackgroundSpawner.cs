@@ -50,44 +50,44 @@ public class BackgroundSpawner : MonoBehaviour
             BackgroundWidth = EnvironmentSpawner.GetWidth(LayerSpawned[0].GetComponent<SpriteRenderer>().sprite);
             // The new tile is placed one width to the right of the previous tile; the width is the
             // previous sprite's width minus its right border.
-            GameObject inital = EnvironmentSpawner.SpawnTerrain(LayerSpawned[0], toSpawn, xSpawn, ySpawn, BackgroundWidth, spawnerTransform);
+            GameObject newTile = EnvironmentSpawner.SpawnTerrain(LayerSpawned[0], toSpawn, xSpawn, ySpawn, BackgroundWidth, spawnerTransform);
             // Aligning to the previous tile keeps the strip seamless as both move with the level.
-            inital.GetComponent<MoveWithLevel>().SetAlignment(LayerSpawned[0].gameObject, BackgroundWidth);
+            newTile.GetComponent<MoveWithLevel>().SetAlignment(LayerSpawned[0].gameObject, BackgroundWidth);
             // Replaced only after alignment, because SetAlignment needs the old tile.
-            LayerSpawned[0] = inital.transform;
+            LayerSpawned[0] = newTile.transform;
         }
         if (EnvironmentSpawner.CanSpawn(LayerSpawned[1], spawnerTransform.position.x))
         {
             GameObject toSpawn = Layer2[Random.Range(0, Layer2.Length)];
             BackgroundWidth = EnvironmentSpawner.GetWidth(LayerSpawned[1].GetComponent<SpriteRenderer>().sprite);
-            GameObject inital = EnvironmentSpawner.SpawnTerrain(LayerSpawned[1], toSpawn, xSpawn, ySpawn, BackgroundWidth, spawnerTransform);
-            inital.GetComponent<MoveWithLevel>().SetAlignment(LayerSpawned[1].gameObject, BackgroundWidth);
-            LayerSpawned[1] = inital.transform;
+            GameObject newTile = EnvironmentSpawner.SpawnTerrain(LayerSpawned[1], toSpawn, xSpawn, ySpawn, BackgroundWidth, spawnerTransform);
+            newTile.GetComponent<MoveWithLevel>().SetAlignment(LayerSpawned[1].gameObject, BackgroundWidth);
+            LayerSpawned[1] = newTile.transform;
         }
         if (EnvironmentSpawner.CanSpawn(LayerSpawned[2], spawnerTransform.position.x))
         {
             GameObject toSpawn = Layer3[Random.Range(0, Layer3.Length)];
             BackgroundWidth = EnvironmentSpawner.GetWidth(LayerSpawned[2].GetComponent<SpriteRenderer>().sprite);
-            GameObject inital = EnvironmentSpawner.SpawnTerrain(LayerSpawned[2], toSpawn, xSpawn, ySpawn, BackgroundWidth, spawnerTransform);
-            inital.GetComponent<MoveWithLevel>().SetAlignment(LayerSpawned[2].gameObject, BackgroundWidth);
-            LayerSpawned[2] = inital.transform;
+            GameObject newTile = EnvironmentSpawner.SpawnTerrain(LayerSpawned[2], toSpawn, xSpawn, ySpawn, BackgroundWidth, spawnerTransform);
+            newTile.GetComponent<MoveWithLevel>().SetAlignment(LayerSpawned[2].gameObject, BackgroundWidth);
+            LayerSpawned[2] = newTile.transform;
         }
         if (EnvironmentSpawner.CanSpawn(LayerSpawned[3], spawnerTransform.position.x))
         {
             GameObject toSpawn = Layer4[Random.Range(0, Layer4.Length)];
             BackgroundWidth = EnvironmentSpawner.GetWidth(LayerSpawned[3].GetComponent<SpriteRenderer>().sprite);
-            GameObject inital = EnvironmentSpawner.SpawnTerrain(LayerSpawned[3], toSpawn, xSpawn, ySpawn, BackgroundWidth, spawnerTransform);
-            inital.GetComponent<MoveWithLevel>().SetAlignment(LayerSpawned[3].gameObject, BackgroundWidth);
-            LayerSpawned[3] = inital.transform;
+            GameObject newTile = EnvironmentSpawner.SpawnTerrain(LayerSpawned[3], toSpawn, xSpawn, ySpawn, BackgroundWidth, spawnerTransform);
+            newTile.GetComponent<MoveWithLevel>().SetAlignment(LayerSpawned[3].gameObject, BackgroundWidth);
+            LayerSpawned[3] = newTile.transform;
         }
 
         if (EnvironmentSpawner.CanSpawn(LayerSpawned[4], spawnerTransform.position.x))
         {
             GameObject toSpawn = Layer5[Random.Range(0, Layer5.Length)];
             BackgroundWidth = EnvironmentSpawner.GetWidth(LayerSpawned[4].GetComponent<SpriteRenderer>().sprite);
-            GameObject inital = EnvironmentSpawner.SpawnTerrain(LayerSpawned[4], toSpawn, xSpawn, ySpawn, BackgroundWidth, spawnerTransform);
-            inital.GetComponent<MoveWithLevel>().SetAlignment(LayerSpawned[4].gameObject, BackgroundWidth);
-            LayerSpawned[4] = inital.transform;
+            GameObject newTile = EnvironmentSpawner.SpawnTerrain(LayerSpawned[4], toSpawn, xSpawn, ySpawn, BackgroundWidth, spawnerTransform);
+            newTile.GetComponent<MoveWithLevel>().SetAlignment(LayerSpawned[4].gameObject, BackgroundWidth);
+            LayerSpawned[4] = newTile.transform;
         }
 
     }

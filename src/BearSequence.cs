@@ -13,14 +13,14 @@ public class BearSequence : MonoBehaviour
     private float timeToMoveBack;
     private Animator animator;
 
-    private float MoveCapacity = 0.1f;
+    private float targetScreenFraction = 0.1f;
 
-    Vector3 currVel = Vector3.zero;
-    Vector3 currVel2 = Vector3.zero;
+    Vector3 moveInVelocity = Vector3.zero;
+    Vector3 moveOutVelocity = Vector3.zero;
 
     void Awake()
     {
-        Camera mCam = Camera.main.GetComponent<Camera>();
+        Camera mCam = Camera.main;
         float leftX = mCam.ViewportToWorldPoint(new Vector3(0, 0, 0)).x;
         float width = mCam.orthographicSize * 2.0f * mCam.aspect;
 
@@ -28,7 +28,7 @@ public class BearSequence : MonoBehaviour
         // Starts one sprite width left of the screen, fully hidden.
         initialPosition = new Vector3(leftX - GetComponent<SpriteRenderer>().sprite.bounds.size.x, myTransform.position.y, myTransform.position.z);
         // Target is 10% of the screen width in from the left edge; at width 20 that is 2 units.
-        finalPosition = new Vector3(leftX + (width * MoveCapacity), myTransform.position.y, myTransform.position.z);
+        finalPosition = new Vector3(leftX + (width * targetScreenFraction), myTransform.position.y, myTransform.position.z);
         myTransform.position = initialPosition;
     }
 
@@ -36,7 +36,7 @@ public class BearSequence : MonoBehaviour
     {
         if(moveIn)
         {
-            myTransform.position = Vector3.SmoothDamp(myTransform.position, finalPosition, ref currVel, timeToMoveIn);
+            myTransform.position = Vector3.SmoothDamp(myTransform.position, finalPosition, ref moveInVelocity, timeToMoveIn);
 
             // SmoothDamp only approaches its target, so a 0.1 margin ends each leg.
             if(myTransform.position.x > finalPosition.x - 0.1f)
@@ -46,7 +46,7 @@ public class BearSequence : MonoBehaviour
             }
         }else if(moveOut)
         {
-            myTransform.position = Vector3.SmoothDamp(myTransform.position, initialPosition, ref currVel2, timeToMoveBack);
+            myTransform.position = Vector3.SmoothDamp(myTransform.position, initialPosition, ref moveOutVelocity, timeToMoveBack);
             if (myTransform.position.x < initialPosition.x + 0.1f)
             {
                 moveOut = false;

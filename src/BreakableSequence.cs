@@ -25,12 +25,12 @@ public class BreakableSequence : MonoBehaviour
             MyAnimator,
             transform.position,
             MyAnimator.transform.rotation,
-            transform.parent).GetComponent<BRAnimationController>();
+            transform.parent);
         MyBottomAnimator = Instantiate(
             MyBottomAnimator,
             MyBottom.transform.position,
             MyBottomAnimator.transform.rotation,
-            transform.parent).GetComponent<BRAnimationController>();
+            transform.parent);
 
 
         FloorSettings myParent = GetComponentInParent<FloorSettings>();

@@ -40,18 +40,18 @@ public class CameraScript : MonoBehaviour
         myTransform = gameObject.transform;
 
         //This portion sets the size of the orthographic
-        float canvasScalar = 24.88889f;
+        float targetViewWidth = 24.88889f;
 
         //New orthograhic Size = (New Width) / (Screen WIdth * 2)
-        var newCamSize = Mathf.Clamp(canvasScalar / (myCamera.aspect * 2.0f), 6f, 8);
+        var newCamSize = Mathf.Clamp(targetViewWidth / (myCamera.aspect * 2.0f), 6f, 8);
         myCamera.orthographicSize = newCamSize;
 
         //This portion sizes and places the camera, according to the game view(to show the full stage)
         //get the new camera size and set the camera so it fits on the game view
-        float PortionToCut = 12.5f - newCamSize;
+        float cameraY = 12.5f - newCamSize;
         // Moves the camera so its bottom edge sits at 12.5 minus twice the size; size 7 gives y
         // 5.5.
-        myTransform.position = new Vector3(myTransform.position.x, PortionToCut, myTransform.position.z);
+        myTransform.position = new Vector3(myTransform.position.x, cameraY, myTransform.position.z);
 
     }
 

@@ -112,9 +112,9 @@ public class ChallengeController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Sized by hand to two slots, matching BoxIDS.SIZE.
+    /// Sized to two slots, matching BoxIDS.SIZE.
     /// </summary>
-    private static ChallengeListInfo[] challengeListinfo = new ChallengeListInfo[2];
+    private static ChallengeListInfo[] challengeListinfo = new ChallengeListInfo[(int)BoxIDS.SIZE];
     private static ChallengeListProperties[] challengeList = new ChallengeListProperties[(int)ChallengeListID.SIZE];
 
     private static int[] currentID = new int[(int)BoxIDS.SIZE];
@@ -144,7 +144,7 @@ public class ChallengeController : MonoBehaviour {
 
         // Builds the slot display from the stored goals. For example, DISTANCE_LAND at level 2
         // gives maxCount 1500 + 2 * 2500 = 6500.
-        for (int i = 0; i < 2; ++i) {
+        for (int i = 0; i < (int)BoxIDS.SIZE; ++i) {
             challengeListinfo[i].currentAmount = challengeList[currentID[i]].currentAmount;
             challengeListinfo[i].maxCount = challengeList[currentID[i]].neededAmount + challengeList[currentID[i]].level * challengeList[currentID[i]].amountToAddPerLevel;
             challengeListinfo[i].prizeImg = challengeList[currentID[i]].myPrize == PrizeType.COINS ? myCoin : myEgg;
@@ -353,25 +353,25 @@ public class ChallengeController : MonoBehaviour {
     /// update paths clamp it there.
     /// </summary>
     public static string Clicked(BoxIDS id) {
-        ChallengeListInfo toReturn = challengeListinfo[(int)id];
+        ChallengeListInfo slotInfo = challengeListinfo[(int)id];
 
         string myPrizeText = null;
 
-        if (toReturn.currentAmount == toReturn.maxCount) {
+        if (slotInfo.currentAmount == slotInfo.maxCount) {
             AudioController.PlayOneShot(finalSound);
-            int coinPrize = 0;
+            int prizeAmount = 0;
             // The coin prize grows with level. For example, a prize of 250 at level 2 pays 250 +
             // 250 * 2 = 750. Eggs are recomputed below and pay the flat prizeAmount with no level
             // scaling.
-            coinPrize = challengeList[currentID[(int)id]].prizeAmount + challengeList[currentID[(int)id]].prizeAmount * challengeList[currentID[(int)id]].level;
+            prizeAmount = challengeList[currentID[(int)id]].prizeAmount + challengeList[currentID[(int)id]].prizeAmount * challengeList[currentID[(int)id]].level;
             if (challengeList[currentID[(int)id]].myPrize == PrizeType.COINS) {
-                GameController.AddCoins(coinPrize);
-                myPrizeText = "+" + coinPrize + " coins!";
+                GameController.AddCoins(prizeAmount);
+                myPrizeText = "+" + prizeAmount + " coins!";
             }
             else {
-                coinPrize = challengeList[currentID[(int)id]].prizeAmount;
-                GameController.AddEggs(coinPrize);
-                myPrizeText = "+" + coinPrize + " egg!";
+                prizeAmount = challengeList[currentID[(int)id]].prizeAmount;
+                GameController.AddEggs(prizeAmount);
+                myPrizeText = "+" + prizeAmount + " egg!";
             }
 
             // This must come after the prize is read, because it raises the level and swaps the
@@ -417,7 +417,7 @@ public class ChallengeController : MonoBehaviour {
 
         // Saves which goal this slot now holds, along with the rotation pointer, so that a restart
         // resumes the same rotation.
-        StoredData.SaveData(ControllerPropertySTR[(int)id == (int)BoxIDS.ONE ? (int)PROPERTIES.BOX_ONE_ID : (int)PROPERTIES.BOX_TWO_ID], currentID[(int)id]);
+        StoredData.SaveData(ControllerPropertySTR[id == BoxIDS.ONE ? (int)PROPERTIES.BOX_ONE_ID : (int)PROPERTIES.BOX_TWO_ID], currentID[(int)id]);
         StoredData.SaveData(ControllerPropertySTR[(int)PROPERTIES.LAST_USED_CHALLENGE], lastUsedID);
     }
 
@@ -425,11 +425,11 @@ public class ChallengeController : MonoBehaviour {
     /// Final flush of the live counters into both active goals, matching what SaveProgress does.
     /// </summary>
     private void OnApplicationQuit() {
-        challengeList[currentID[0]].currentAmount = challengeListinfo[0].currentAmount;
-        challengeList[currentID[1]].currentAmount = challengeListinfo[1].currentAmount;
+        challengeList[currentID[(int)BoxIDS.ONE]].currentAmount = challengeListinfo[(int)BoxIDS.ONE].currentAmount;
+        challengeList[currentID[(int)BoxIDS.TWO]].currentAmount = challengeListinfo[(int)BoxIDS.TWO].currentAmount;
 
-        StoredData.SaveData(challengeListStr[currentID[0]], challengeList[currentID[0]]);
-        StoredData.SaveData(challengeListStr[currentID[1]], challengeList[currentID[1]]);
+        StoredData.SaveData(challengeListStr[currentID[(int)BoxIDS.ONE]], challengeList[currentID[(int)BoxIDS.ONE]]);
+        StoredData.SaveData(challengeListStr[currentID[(int)BoxIDS.TWO]], challengeList[currentID[(int)BoxIDS.TWO]]);
     }
 
     /// <summary>

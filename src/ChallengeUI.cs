@@ -26,9 +26,9 @@ public class ChallengeUI : MonoBehaviour
     {
         myInfo = ChallengeController.GetMyInfo(myID);
 
-        // The casts force float division; integer division would give 0 until the challenge is
+        // The cast forces float division; integer division would give 0 until the challenge is
         // complete. A maxCount of zero makes this NaN or infinity.
-        fillBar.fillAmount = ((float)myInfo.currentAmount / (float)myInfo.maxCount);
+        fillBar.fillAmount = ((float)myInfo.currentAmount / myInfo.maxCount);
         fillBarCounter.text = myInfo.currentAmount + " / " + myInfo.maxCount;
         prizeImg.sprite = myInfo.prizeImg;
         titleText.text = myInfo.titleText;

@@ -39,7 +39,7 @@ public class CoinSpawner : MonoBehaviour {
     public float CoinSpecialSpawnDistProgChangeDist = 300;
     public float CoinSpecialSpawnDistProgChangeMax = 4;
 
-    float coinSpecialTraveledDist;
+    float coinSpecialDistLeft;
 
     float coinSize = 0.7f;
     const float COIN_PADDING_FOR_SPECIAL = -25;
@@ -60,7 +60,7 @@ public class CoinSpawner : MonoBehaviour {
         LandSpecialSpawnerPos = GetComponent<PowerUpSpawner>().GetSpecialLandSpawner();
         WaterSpecialSpawnerPos = GetComponent<PowerUpSpawner>().GetSpecialWaterSpawner();
 
-        coinSpecialTraveledDist = Random.Range(CoinSpecialSpawnDistMin, CoinSpecialSpawnDistMax); //SPECIAL
+        coinSpecialDistLeft = Random.Range(CoinSpecialSpawnDistMin, CoinSpecialSpawnDistMax); //SPECIAL
     }
 
 	void Update () {
@@ -128,7 +128,7 @@ public class CoinSpawner : MonoBehaviour {
         // The special countdown only starts after the first CoinSpecialSpawnDistToActivate units
         // of distance.
         if(LevelControl.GetDistance() > CoinSpecialSpawnDistToActivate)
-            coinSpecialTraveledDist -= Time.deltaTime*LevelControl.gameSpeed; //SPECIAL
+            coinSpecialDistLeft -= Time.deltaTime*LevelControl.gameSpeed; //SPECIAL
     }
 
     bool CanSpawnCoin(){
@@ -140,8 +140,8 @@ public class CoinSpawner : MonoBehaviour {
     }
 
     bool CanSpawnSpecialCoin(){
-        if(coinSpecialTraveledDist <= 0){
-            coinSpecialTraveledDist = Random.Range(CoinSpecialSpawnDistMin, CoinSpecialSpawnDistMax); //SPECIAL
+        if(coinSpecialDistLeft <= 0){
+            coinSpecialDistLeft = Random.Range(CoinSpecialSpawnDistMin, CoinSpecialSpawnDistMax); //SPECIAL
             return true;
         }
         return false;
@@ -175,7 +175,7 @@ public class CoinSpawner : MonoBehaviour {
             }
         }
     }
-    float padd;
+    float coinWidth;
     void SpawnStackableCoin(Vector3 location){
         
         GameObject coin = StackableCoins[Random.Range(0, StackableCoins.Length)];
@@ -183,7 +183,7 @@ public class CoinSpawner : MonoBehaviour {
         // The float range can return a fractional count; the loop runs ceil(spawnTimes) times,
         // e.g. 2.3 spawns 3 coins.
         float spawnTimes = Random.Range(CoinSpawnBurstMin, CoinSpawnBurstMax);
-        padd = coin.GetComponent<BoxCollider2D>().size.x;
+        coinWidth = coin.GetComponent<BoxCollider2D>().size.x;
         for(int i = 0; i< spawnTimes; i++){
             Vector3 spawn = new Vector3(location.x, location.y);
             if(lastCoinSpawned != null){
@@ -194,13 +194,13 @@ public class CoinSpawner : MonoBehaviour {
                 }
             }
             if(spawned != null){
-                spawn = new Vector3(spawned.transform.position.x+padd+coinSize, location.y);
+                spawn = new Vector3(spawned.transform.position.x+coinWidth+coinSize, location.y);
             }
             spawned = Instantiate(coin, spawn, Quaternion.identity);
         }
         // The next burst waits for the base gap plus the width this burst took up, e.g. 7 + 0.5 ×
         // 3 = 8.5 units.
-        coinSpawnIterationDist = CoinSpawnIterationDistInitial+padd*spawnTimes;
+        coinSpawnIterationDist = CoinSpawnIterationDistInitial+coinWidth*spawnTimes;
         lastCoinSpawned = spawned;
     }
 

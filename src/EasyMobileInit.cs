@@ -49,7 +49,7 @@ public class EasyMobileInit : MonoBehaviour
 	void Start()
 	{
 		//Check inventory to see if ad needs to be loaded
-		CheckForNew();
+		LoadAdsIfNeeded();
 
 		// The static purchase handler reads purchaseConfirmed through this reference, so a
 		// purchase completing before Start runs would hit a null self.
@@ -91,7 +91,7 @@ public class EasyMobileInit : MonoBehaviour
 		InAppPurchasing.RestoreFailed -= RestoreFailedHandler;
 	}
 
-	void CheckForNew()
+	void LoadAdsIfNeeded()
 	{
 		// Ad-free players get no preloading at all; turning auto loading off keeps the plugin from
 		// fetching ads that will never be shown.
@@ -155,21 +155,21 @@ public class EasyMobileInit : MonoBehaviour
 		myAdInfo = CURRENT_INFO.COMPLETED;
 		// Preload the next ad right after one finishes so it is ready for the next death or reward
 		// request.
-		CheckForNew();
+		LoadAdsIfNeeded();
 	}
 
 	void RewardedAdCompletedHandler(RewardedAdNetwork network, AdPlacement location)
 	{
 		Time.timeScale = 1.0f;
 		myAdInfo = CURRENT_INFO.COMPLETED;
-		CheckForNew();
+		LoadAdsIfNeeded();
 	}
 
 	void RewardedAdSkippedHandler(RewardedAdNetwork network, AdPlacement location)
 	{
 		Time.timeScale = 1.0f;
 		myAdInfo = CURRENT_INFO.SKIPPED;
-		CheckForNew();
+		LoadAdsIfNeeded();
 	}
 
 	public static void ShowRewardedAd()
@@ -254,23 +254,23 @@ public class EasyMobileInit : MonoBehaviour
 			case "Chest_TearFour":
 				GameController.AddEggs(20);
 				GameController.AddCoins(40000);
-				Sprite[] grabbed;
-				grabbed = PenguinItemPurchase.PurchaseRandom(2);
+				Sprite[] chestFourItems;
+				chestFourItems = PenguinItemPurchase.PurchaseRandom(2);
 				// Coins and eggs are granted even when no MessageBox is in the scene; only the
 				// popup is skipped.
 				if (msg)
 				{
-					msg.EnableAll(grabbed, "<color=#00A8FF><u>You've received</u>\n<color=#00FF06>");
+					msg.EnableAll(chestFourItems, "<color=#00A8FF><u>You've received</u>\n<color=#00FF06>");
 				}
 				break;
 			case "Chest_TearFive":
 				GameController.AddEggs(60);
 				GameController.AddCoins(120000);
-				Sprite[] grabbed2;
-				grabbed2 = PenguinItemPurchase.PurchaseRandom(6);
+				Sprite[] chestFiveItems;
+				chestFiveItems = PenguinItemPurchase.PurchaseRandom(6);
 				if (msg)
 				{
-					msg.EnableAll(grabbed2, "<color=#00A8FF><u>You've received</u>\n<color=#00FF06>");
+					msg.EnableAll(chestFiveItems, "<color=#00A8FF><u>You've received</u>\n<color=#00FF06>");
 				}
 				break;
 			case "AdFree_Version":
