@@ -15,7 +15,7 @@ public class EelController : MonoBehaviour
     private bool move;
 
     private const int BASE_LAYER = 0;
-    private const float TIME_TO_DESTROY = 0.9f;
+    private const float MOVE_START_TIME = 0.9f;
 
     private Vector2 distanceToPenguin = new Vector2(16, 6);
 
@@ -52,7 +52,7 @@ public class EelController : MonoBehaviour
 
     void LateUpdate() 
     {
-        ClamPositions();
+        ClampPositions();
     }
 
     private void EelSequence() 
@@ -73,7 +73,7 @@ public class EelController : MonoBehaviour
             {
                 // Starts moving after 90% of the launch clip; if the clip is already gone, it
                 // starts at once.
-                if (myAnimator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= TIME_TO_DESTROY) 
+                if (myAnimator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= MOVE_START_TIME) 
                 {
                     move = true;
                 }
@@ -85,7 +85,7 @@ public class EelController : MonoBehaviour
         }
     }
 
-    private void ClamPositions()
+    private void ClampPositions()
     {
         // Runs in LateUpdate so it overrides any movement this frame.
         myTransform.position = new Vector2(myTransform.position.x, Mathf.Clamp(myTransform.position.y, BOTTOM_LINE, WATER_LINE));

@@ -48,8 +48,8 @@ public class EnvironmentSpawner : MonoBehaviour {
     /// </summary>
     public static float GetWidth(Sprite sprite)
     {
-        var widthToReturn = sprite.border.z / sprite.pixelsPerUnit;
-        return sprite.bounds.size.x - widthToReturn;
+        var borderWidth = sprite.border.z / sprite.pixelsPerUnit;
+        return sprite.bounds.size.x - borderWidth;
     }
 
 
@@ -57,8 +57,7 @@ public class EnvironmentSpawner : MonoBehaviour {
     {
         // Keeps the prefab's own z so layer depth is preserved.
         Vector3 vectorToSpawn = new Vector3(lastX + width, yPos, toSpawn.transform.position.z);
-        var spawned = Instantiate(toSpawn, vectorToSpawn, Quaternion.identity, parentTransform); 
-        return spawned;
+        return Instantiate(toSpawn, vectorToSpawn, Quaternion.identity, parentTransform); 
     }
 
 }

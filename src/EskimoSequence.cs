@@ -15,7 +15,7 @@ public class EskimoSequence : MonoBehaviour
 
     private float throwPosition;
 
-    Vector3 netPosition = new Vector3(-0.27f, 3.22f, 0);
+    Vector3 netOffset = new Vector3(-0.27f, 3.22f, 0);
 
     void Start()
     {
@@ -52,7 +52,7 @@ public class EskimoSequence : MonoBehaviour
 
     public void ThrowNet()
     {
-        Instantiate(net, myTransform.position + netPosition, Quaternion.identity);
+        Instantiate(net, myTransform.position + netOffset, Quaternion.identity);
         thrown = true;
     }
 }

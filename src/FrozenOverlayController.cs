@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// One alpha is shared by every overlay Image; it eases toward set_target at timeIncrement per
+/// One alpha is shared by every overlay Image; it eases toward set_target at fadeRate per
 /// second.
 /// </summary>
 public class FrozenOverlayController : MonoBehaviour
@@ -21,10 +21,10 @@ public class FrozenOverlayController : MonoBehaviour
     /// <summary>
     /// NO_CHANGE as the time keeps the previous rate and changes only the target.
     /// </summary>
-    float set_target, currentFade, timeIncrement, lastFade;
+    float set_target, currentFade, fadeRate, lastFade;
 
     //Used for Setting an Fade Animation
-    float initialAnimFade, targetAnimFade, decayAnimFade;
+    float initialAnimFade, targetAnimFade, decayTime;
     int animationAmount;
 
     void Start()
@@ -77,17 +77,17 @@ public class FrozenOverlayController : MonoBehaviour
 
         // The rate is set so the change takes `time` seconds. Example: from 0.2 to 0.8 in 0.1 s
         // gives 6 per second.
-        timeIncrement = Mathf.Abs(initial - target) / time;
+        fadeRate = Mathf.Abs(initial - target) / time;
     }
 
     //Fade with Animations at the End of Fade
-    public void SetFadeAnim(float initial, float target, float damp, int quantity, float decayInitial)
+    public void SetFadeAnim(float initial, float target, float riseTime, int quantity, float decayInitial)
     {
-        SetFade(initial, target, damp);
+        SetFade(initial, target, riseTime);
         initialAnimFade = initial;
         targetAnimFade = target;
         animationAmount = quantity;
-        decayAnimFade = decayInitial;
+        decayTime = decayInitial;
     }
 
     void Update()
@@ -102,7 +102,7 @@ public class FrozenOverlayController : MonoBehaviour
         //Raise Fade
         if (set_target > currentFade)
         {
-            currentFade += Time.deltaTime * timeIncrement;
+            currentFade += Time.deltaTime * fadeRate;
 
             if (currentFade > set_target)
             {
@@ -112,7 +112,7 @@ public class FrozenOverlayController : MonoBehaviour
         //Lower Fade
         else if (set_target < currentFade)
         {
-            currentFade -= Time.deltaTime * timeIncrement;
+            currentFade -= Time.deltaTime * fadeRate;
 
             if (currentFade < set_target)
             {
@@ -150,7 +150,7 @@ public class FrozenOverlayController : MonoBehaviour
                     //When Reps have reach 0
                     if (animationAmount == 0)
                     {
-                        SetFade(currentFade, 0, decayAnimFade);
+                        SetFade(currentFade, 0, decayTime);
                     }
                 }
                 //Fade back up to the target Overlay

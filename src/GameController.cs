@@ -54,7 +54,7 @@ public class GameController : MonoBehaviour
 		StoredData.SaveData(StoredData.dataTypes.OWNED_EGGS, OwnedEggs);
 	}
 
-	private const int TIMES_NEEDED_FOR_ADD = 3;
+	private const int TIMES_NEEDED_FOR_AD = 3;
 	public static int timesPlayed = 0;
 
 	//This method is called after every die, determines if user pays or has to watch ads
@@ -75,7 +75,7 @@ public class GameController : MonoBehaviour
 	
 
 		//check to see if it is time for an ad
-		if (++timesPlayed >= TIMES_NEEDED_FOR_ADD)
+		if (++timesPlayed >= TIMES_NEEDED_FOR_AD)
 		{
 			if (EasyMobileInit.GetInterstitialReady())
 			{

@@ -15,7 +15,7 @@ public class IcicleSettings : MonoBehaviour
     private float minSpeed = -6f, maxSpeed = -9f;
     private float minXSpawn = 0.65f, maxXSpawn = 0.95f, xFallActivate;
 
-    private float initialOffChecker = 10f;
+    private float minFallDistance = 10f;
 
     private void Start()
     {
@@ -32,14 +32,14 @@ public class IcicleSettings : MonoBehaviour
             // generate if should or not
             xFallActivate = Camera.main.ViewportToWorldPoint(new Vector3(Random.Range(minXSpawn, maxXSpawn),0)).x;
             // Only 1 in 20 movable icicles can fall.
-            int generateIcicle = Random.Range(0, 20);
-            if (generateIcicle < 1)
+            int fallRoll = Random.Range(0, 20);
+            if (fallRoll < 1)
             {
                 canFall = true;
             }
 
             // check if game just started
-            if(LevelControl.GetDistance() < initialOffChecker)
+            if(LevelControl.GetDistance() < minFallDistance)
             {
                 canFall = false;
             }

@@ -81,11 +81,11 @@ public class ItemPurchaseController : MonoBehaviour, MessageBoxInterface
         //Otherwise, we show confirm purchase
         else
         {
-            string m = "<color=#" + "00A8FF><u>" + pName + "</u>\n" + "<color=#" + "00FF06>";
-            string p = "Price: " + price + "G";
+            string message = "<color=#" + "00A8FF><u>" + pName + "</u>\n" + "<color=#" + "00FF06>";
+            string priceLine = "Price: " + price + "G";
 
             //Calls the MessageBox to take care of things for us
-            messageBox.EnableAll(this.gameObject, image, m, p);
+            messageBox.EnableAll(this.gameObject, image, message, priceLine);
         }
     }
 

@@ -22,13 +22,13 @@ public class JellyfishController : MonoBehaviour
     private Vector2 refVel = Vector2.zero;
     private bool hopping;
 
-    private const float DIST_RQUIRED = 6;
+    private const float DIST_REQUIRED = 6;
     private const int BASE_LAYER = 0;
-    private const float TIME_TO_DESTROY = 0.9f;
+    private const float HOP_TIME = 0.9f;
     private const float MAX_BODY_MASS = 1.9f;
     private const float MIN_BODY_MASS = 1.3f;
 
-    private float mass;
+    private float driftSpeed;
 
     void Start() 
     {
@@ -41,16 +41,16 @@ public class JellyfishController : MonoBehaviour
         myBody.mass = Random.Range(MIN_BODY_MASS, MAX_BODY_MASS);
         // Held in place until it touches Water, which frees movement but keeps rotation fixed.
         myBody.constraints = RigidbodyConstraints2D.FreezeAll;
-        // Drift speed, not a mass: random vertical velocity, between -1.5 and 1.2, eased toward
+        // Drift speed: random vertical velocity, between -1.5 and 1.2, eased toward
         // each physics step.
-        mass = Random.Range(-1.5f, 1.2f);
+        driftSpeed = Random.Range(-1.5f, 1.2f);
     }
 
     void Update()
     {
         if (myTransform.position.y < maxY) 
         {
-            CanHop();
+            TryStartHop();
         }
         if (hopping)
             Hop();
@@ -59,20 +59,20 @@ public class JellyfishController : MonoBehaviour
     void FixedUpdate()
     {
         if(myBody.constraints != RigidbodyConstraints2D.FreezeAll)
-            myBody.velocity = Vector2.SmoothDamp(myBody.velocity, new Vector2(0, mass), ref refVel, 0.3f);
+            myBody.velocity = Vector2.SmoothDamp(myBody.velocity, new Vector2(0, driftSpeed), ref refVel, 0.3f);
         // Kept between four above the world bottom and two below the water line.
         float currY = Mathf.Clamp(myTransform.position.y, WorldDefiners.GetBotOffWorld() + 4, WorldDefiners.GetWaterLine() - 2);
         myTransform.position = new Vector2(myTransform.position.x, currY);
     }
 
-    private void CanHop()
+    private void TryStartHop()
     {
         // Only horizontal distance counts; the hop waits for 90% of the swim clip.
-        if (Vector2.Distance(new Vector2(myTransform.position.x, 0), new Vector2(penguinTrans.position.x, 0)) < DIST_RQUIRED && maxHops > 0 && !hopping)
+        if (Vector2.Distance(new Vector2(myTransform.position.x, 0), new Vector2(penguinTrans.position.x, 0)) < DIST_REQUIRED && maxHops > 0 && !hopping)
         {
             if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).IsTag("Jellyfish_Swim"))
             {
-                if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= TIME_TO_DESTROY)
+                if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= HOP_TIME)
                 {
                     hopping = true;
                     animator.Play("ANIM_JellyfishHop");
@@ -88,7 +88,7 @@ public class JellyfishController : MonoBehaviour
         {
             if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).IsTag("Jellyfish_Hop"))
             {
-                if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= TIME_TO_DESTROY)
+                if (animator.GetCurrentAnimatorStateInfo(BASE_LAYER).normalizedTime >= HOP_TIME)
                 {
                     // Applied once the hop clip passes 90%; the drift then eases it back.
                     myBody.velocity = new Vector2(1, HOP_SPEED);

@@ -25,12 +25,12 @@ public class LevelControl : MonoBehaviour {
 
     public float regularSpeed = 1f;
 
-    private float timeRate;
+    private float lerpProgress;
     private float desiredSpeed;
-    private float currentSpeed;
+    private float startSpeed;
     private bool SpecialSpeed;
 
-    private float time = 1f;
+    private float speedChangeRate = 1f;
 
     void Awake()
     {
@@ -77,14 +77,14 @@ public class LevelControl : MonoBehaviour {
     }
 
     //Change gamespeed functions
-    public void ChangeGameTime(float var)
+    public void ChangeGameTime(float timeScale)
     {
-        Time.timeScale = var;
+        Time.timeScale = timeScale;
     }
 
-    public void ChangeGameTime(float var,  float physics)
+    public void ChangeGameTime(float timeScale,  float physics)
     {
-        Time.timeScale = var;
+        Time.timeScale = timeScale;
         Time.fixedDeltaTime = 0.02f * physics;
     }
 
@@ -132,12 +132,12 @@ public class LevelControl : MonoBehaviour {
         }
         else
         {
-            this.time = 1 / time;
+            speedChangeRate = 1 / time;
         }
 
         SpecialSpeed = true;
-        timeRate = 0;
-        currentSpeed = gameSpeed;
+        lerpProgress = 0;
+        startSpeed = gameSpeed;
         desiredSpeed = regularSpeed * speedRatio;
     }
 
@@ -146,8 +146,8 @@ public class LevelControl : MonoBehaviour {
     {
         if(!Mathf.Approximately(gameSpeed, desiredSpeed))
         {
-            timeRate += Time.deltaTime * time;
-            gameSpeed = Mathf.Lerp(currentSpeed, desiredSpeed, timeRate);
+            lerpProgress += Time.deltaTime * speedChangeRate;
+            gameSpeed = Mathf.Lerp(startSpeed, desiredSpeed, lerpProgress);
         }
         else if(Mathf.Approximately(gameSpeed, regularSpeed))
         {

@@ -50,7 +50,7 @@ public class LevelCreator : MonoBehaviour
     private Transform topCave;
 
     private float caveSize;
-    private float initialy;
+    private float caveWallY;
     public bool spawnCave = false;
     public bool canSpawnCaveObstacle = false; //ObstacleInformation will check this
 
@@ -83,7 +83,7 @@ public class LevelCreator : MonoBehaviour
         InitialTerrain();
 
         caveSize = caveWall.GetComponent<SpriteRenderer>().sprite.bounds.size.x;
-        initialy = myTransform.position.y + (caveSize / 2);
+        caveWallY = myTransform.position.y + (caveSize / 2);
     }
 
     void Start()
@@ -106,7 +106,7 @@ public class LevelCreator : MonoBehaviour
 
     private void InitialTerrain()
     {
-        SetNewAlignment(RegularFloor);
+        UpdateBlockSize(RegularFloor);
         blocksToSpawn = 40;
         FloorToSpawn = new GameObject[blocksToSpawn];
         for (int i = 0; i < blocksToSpawn; i++)
@@ -228,7 +228,7 @@ public class LevelCreator : MonoBehaviour
     }
 
     //Gets bounds of Block, Needed to set new block in the aligned position
-    private void SetNewAlignment(GameObject floor)
+    private void UpdateBlockSize(GameObject floor)
     {
         Sprite sprite = floor.GetComponent<FloorSettings>().GetActiveSprite();
         // The width is the sprite width less its right border and pivot offset, so neighbouring
@@ -244,7 +244,7 @@ public class LevelCreator : MonoBehaviour
         // have a different sprite.
         if ((previouslySpawnedFloor != null) && (FloorToSpawn[blockCount - 1] != FloorToSpawn[blockCount])) //sets new alignment if special floor is different from previous;
         {
-            SetNewAlignment(previouslySpawnedFloor);
+            UpdateBlockSize(previouslySpawnedFloor);
         }
 
         GameObject spawnF = FloorToSpawn[blockCount];
@@ -353,8 +353,8 @@ public class LevelCreator : MonoBehaviour
     {
         // Five block widths of spare space so the safe terrain does not overlap blocks already
         // placed.
-        float bWidth = blockWidth * 5f; //just to keep a little gap between current floor and new one if needed
-        float xPos = myTransform.position.x + bWidth; //where the new flood should spawn
+        float resetGap = blockWidth * 5f; //just to keep a little gap between current floor and new one if needed
+        float xPos = myTransform.position.x + resetGap; //where the new flood should spawn
 
         GameObject returnFloor;
 
@@ -366,7 +366,7 @@ public class LevelCreator : MonoBehaviour
             {
                 if(previouslySpawnedFloor.transform.position.x > myTransform.position.x)
                 {
-                    xPos = previouslySpawnedFloor.transform.position.x + bWidth;
+                    xPos = previouslySpawnedFloor.transform.position.x + resetGap;
                 }
             }
             returnFloor = CreateResetTerrain(xPos);
@@ -393,7 +393,7 @@ public class LevelCreator : MonoBehaviour
             {
                 SpawnBlock(previouslySpawnedFloor.transform.position.x);
             }
-            returnFloor = CreateResetTerrain(previouslySpawnedFloor.transform.position.x + bWidth);
+            returnFloor = CreateResetTerrain(previouslySpawnedFloor.transform.position.x + resetGap);
         }
         else //just spawn regular floors.
         {
@@ -407,7 +407,7 @@ public class LevelCreator : MonoBehaviour
             {
                 SpawnBlock(previouslySpawnedFloor.transform.position.x);
             }
-            returnFloor = CreateResetTerrain(previouslySpawnedFloor.transform.position.x + bWidth);
+            returnFloor = CreateResetTerrain(previouslySpawnedFloor.transform.position.x + resetGap);
         }
 
         return returnFloor;
@@ -456,7 +456,7 @@ public class LevelCreator : MonoBehaviour
 
         // Keeps the last two blocks and the first block out of special runs, so the terrain always
         // begins and ends on regular floor.
-        int maxSpCnt = blocksToSpawn - 2 - 1;
+        int lastSpecialIndex = blocksToSpawn - 2 - 1;
         // The upper bound is exclusive: with fewer than 40 blocks ceil(5%) is at most 2, giving
         // one group; 40 blocks gives 2, so still one group.
         int amount = Random.Range(1, (int)Mathf.Ceil(0.05f * blocksToSpawn));
@@ -467,19 +467,19 @@ public class LevelCreator : MonoBehaviour
         float maxSPSpace = blocksToSpawn - 2 * (amount + 1);
         // Each group may be up to a quarter of the space left after two-block gaps; with 30 blocks
         // and one group that is (30-4)*0.25 = 6.
-        int maxSPOnSpwn = (int)(maxSPSpace * 0.25);
+        int maxGroupSize = (int)(maxSPSpace * 0.25);
 
         // When the upper bound is below 2, Clamp gives that upper bound, so the minimum run can
         // fall under 2.
-        SF_MIN_BLOCKS_TO_SPAWN = Mathf.Clamp(SF_MIN_BLOCKS_TO_SPAWN, 2, maxSPOnSpwn);
+        SF_MIN_BLOCKS_TO_SPAWN = Mathf.Clamp(SF_MIN_BLOCKS_TO_SPAWN, 2, maxGroupSize);
         
         SF_Properties = new int[amount, 2]; //< spawnindex, size to spawn >
 
         //we only need to know where to place the objects, and how many to place
         for (int i = 0; i < amount; i++)
         {
-            int cnt = Random.Range(SF_MIN_BLOCKS_TO_SPAWN, maxSPOnSpwn);
-            int ind = Random.Range(2, 2 + maxSPOnSpwn);
+            int cnt = Random.Range(SF_MIN_BLOCKS_TO_SPAWN, maxGroupSize);
+            int ind = Random.Range(2, 2 + maxGroupSize);
             
             if(i != 0)
             {
@@ -487,11 +487,11 @@ public class LevelCreator : MonoBehaviour
                 // leaves a regular gap between runs.
                 int prev = 2 + (SF_Properties[i - 1, SF_ARR_POSITION] + SF_Properties[i - 1, SF_ARR_SIZE]);
 
-                ind = Random.Range(prev, prev + maxSPOnSpwn);
+                ind = Random.Range(prev, prev + maxGroupSize);
             }
 
             // A zero-size entry marks the end; SelectSpecialBlock stops at the first one.
-            if (ind + SF_MIN_BLOCKS_TO_SPAWN > maxSpCnt)
+            if (ind + SF_MIN_BLOCKS_TO_SPAWN > lastSpecialIndex)
             {
                 SF_Properties[i, SF_ARR_POSITION] = SF_NULL;
                 SF_Properties[i, SF_ARR_SIZE] = SF_NULL;
@@ -499,10 +499,10 @@ public class LevelCreator : MonoBehaviour
             }
 
             //correct var if necessary
-            if(ind + cnt > maxSpCnt)
+            if(ind + cnt > lastSpecialIndex)
             {
-                ind = Random.Range(ind, maxSpCnt - SF_MIN_BLOCKS_TO_SPAWN);
-                cnt = Random.Range(SF_MIN_BLOCKS_TO_SPAWN, maxSpCnt - ind);
+                ind = Random.Range(ind, lastSpecialIndex - SF_MIN_BLOCKS_TO_SPAWN);
+                cnt = Random.Range(SF_MIN_BLOCKS_TO_SPAWN, lastSpecialIndex - ind);
             }
 
             // Adding 1 shifts the run one block right, so it never starts at index 0 or 1.
@@ -518,7 +518,7 @@ public class LevelCreator : MonoBehaviour
     private bool CanSpawnSpecial()
     {
         //for each object
-        for(int i = 0; i < 2; i++)
+        for(int i = 0; i < (int)FloorInformation.FType.SIZE; i++)
         {
             //spawn value
             if (FloorInfo.GetSpawn(i))
@@ -537,14 +537,14 @@ public class LevelCreator : MonoBehaviour
         for(int i = 0; i < Size; i++)
         {
             chosenFloor = ChooseSpecialFloor(); //choose which floor to spawn
-            for (int j = 0; j < SF_Properties[i, 1]; j++)
+            for (int j = 0; j < SF_Properties[i, SF_ARR_SIZE]; j++)
             {
-                if(SF_Properties[i,1] == 0)
+                if(SF_Properties[i,SF_ARR_SIZE] == 0)
                 {
                     return;
                 }
 
-                FloorToSpawn[SF_Properties[i, 0] + j] = chosenFloor;
+                FloorToSpawn[SF_Properties[i, SF_ARR_POSITION] + j] = chosenFloor;
             }
         }
     }
@@ -556,7 +556,7 @@ public class LevelCreator : MonoBehaviour
         float chosenP = Random.Range(0f, 1f);
 
         // Only floor types 0 and 1 are considered, matching CanSpawnSpecial.
-        for(int i = 0; i < 2; i++)
+        for(int i = 0; i < (int)FloorInformation.FType.SIZE; i++)
         {
             //Object can spawn
             if (FloorInfo.GetSpawn(i))
@@ -580,7 +580,7 @@ public class LevelCreator : MonoBehaviour
         }
 
         float current = 0f;
-        for(int i = 0; i < 2; i++)
+        for(int i = 0; i < (int)FloorInformation.FType.SIZE; i++)
         {
             if (FloorInfo.GetSpawn(i))
             {
@@ -604,18 +604,18 @@ public class LevelCreator : MonoBehaviour
         {
             // Half the time no wall in this column shows an artifact; otherwise one of the three
             // walls does, chosen by 0..2.
-            float addThreshholdChance = Random.Range(0f, 1f);
-            int cntToSpawnArtifact = Random.Range(0, 3);
-            if(addThreshholdChance <= 0.5f)
+            float artifactRoll = Random.Range(0f, 1f);
+            int artifactWallIndex = Random.Range(0, 3);
+            if(artifactRoll <= 0.5f)
             {
-                cntToSpawnArtifact = -1;
+                artifactWallIndex = NO_CAVE_ARTIFACT;
             }
 
             //side walls upward.
-            GameObject caveWalls = Instantiate(caveWall, new Vector2(lastSpawnedCave.position.x + (caveSize), initialy), Quaternion.identity, myTransform);
+            GameObject caveWalls = Instantiate(caveWall, new Vector2(lastSpawnedCave.position.x + (caveSize), caveWallY), Quaternion.identity, myTransform);
             caveWalls.GetComponent<MoveWithLevel>().SetAlignment(lastSpawnedCave.gameObject, caveSize);
 
-            if(cntToSpawnArtifact == 0)
+            if(artifactWallIndex == 0)
             {
                 caveWalls.GetComponent<CaveController>().activateArtifact = true;
             }
@@ -623,7 +623,7 @@ public class LevelCreator : MonoBehaviour
             lastSpawnedCave = caveWalls.transform;
 
             //floor
-            SpawnCaveBlocks(cntToSpawnArtifact);
+            SpawnCaveBlocks(artifactWallIndex);
 
             //subtract block pool
             caveLength--;
@@ -651,7 +651,7 @@ public class LevelCreator : MonoBehaviour
     private void SpawnCaveBlocks(int blockForArtifact)
     {
         //bottom
-        GameObject covB = Instantiate(caveWallBottom
+        Instantiate(caveWallBottom
                         , new Vector2(lastSpawnedCave.position.x, lastSpawnedCave.position.y - (caveSize / 2))
                         , Quaternion.identity, lastSpawnedCave);
 
@@ -709,7 +709,7 @@ public class LevelCreator : MonoBehaviour
                 }
             }
 
-            GameObject backCave = Instantiate(caveWall, new Vector2(entranceX , initialy), Quaternion.identity, myTransform);
+            GameObject backCave = Instantiate(caveWall, new Vector2(entranceX , caveWallY), Quaternion.identity, myTransform);
             backCave.GetComponent<MoveWithLevel>().SetAlignment(CaveEnter, entranceHX);
             lastSpawnedCave = backCave.transform;
             SpawnCaveBlocks(NO_CAVE_ARTIFACT);

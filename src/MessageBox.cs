@@ -53,9 +53,9 @@ public class MessageBox : MonoBehaviour, MessageBoxInterface
     ///
     ///listener - Where the callback is; which script
     ///image - image of the object being purchased
-    ///m - the message to be shown
-    ///p - the price of the item being purchased
-    public void EnableAll(GameObject listener, Sprite image, string m, string p)
+    ///message - the message to be shown
+    ///price - the price of the item being purchased
+    public void EnableAll(GameObject listener, Sprite image, string message, string price)
     {
         messageBox.SetActive(true);
         declineTextObj.SetActive(true);
@@ -68,8 +68,8 @@ public class MessageBox : MonoBehaviour, MessageBoxInterface
         imageMessage.sprite = image;
 
         //Setting the text
-        messageText.text = m;
-        priceText.text = p;
+        messageText.text = message;
+        priceText.text = price;
 
 
         //Allocating our onclick buttons for the yes and no
@@ -80,9 +80,9 @@ public class MessageBox : MonoBehaviour, MessageBoxInterface
     ///This enables the message box without an image (yes and no OR back)
     ///
     ///listener - Where the callback is; which script
-    ///m - the message to be shown
-    ///p - the price of the item being purchased
-    public void EnableAll(GameObject listener, string m, string p)
+    ///message - the message to be shown
+    ///price - the price of the item being purchased
+    public void EnableAll(GameObject listener, string message, string price)
     {
         messageBox.SetActive(true);
         acceptTextObj.SetActive(true);
@@ -92,8 +92,8 @@ public class MessageBox : MonoBehaviour, MessageBoxInterface
         
 
         //Setting the text
-        messageText.text = m;
-        priceText.text = p;
+        messageText.text = message;
+        priceText.text = price;
 
 
         //Allocating our onclick buttons for the yes and no
@@ -103,8 +103,8 @@ public class MessageBox : MonoBehaviour, MessageBoxInterface
 
     //This enables jus the message box (back only)
     ///
-    ///m - the message to be shown
-    public void EnableAll(string m)
+    ///message - the message to be shown
+    public void EnableAll(string message)
     {
         messageBox.SetActive(true);
         closeObj.SetActive(true);
@@ -112,7 +112,7 @@ public class MessageBox : MonoBehaviour, MessageBoxInterface
         
 
         //Setting the text
-        messageText.text = m;
+        messageText.text = message;
 
         //Allocating our onclick button for the back
         close.onClick.AddListener(Decline);
@@ -120,8 +120,8 @@ public class MessageBox : MonoBehaviour, MessageBoxInterface
 
     //This enables jus the message box (back only)
     ///
-    ///m - the message to be shown
-    public void EnableAll(Sprite[] img, string m)
+    ///message - the message to be shown
+    public void EnableAll(Sprite[] images, string message)
     {
         messageBox.SetActive(true);
         closeObj.SetActive(true);
@@ -130,27 +130,27 @@ public class MessageBox : MonoBehaviour, MessageBoxInterface
         if (currentCounter < 0)
         {
             // A negative counter means a new sequence; it starts with all images left to show.
-            currentCounter = img.Length;
+            currentCounter = images.Length;
         }
 
-        stringKept = m;
-        imgList = img;
+        stringKept = message;
+        imgList = images;
 
         // Ends the sequence at the first null sprite. The Length read above runs before the null
         // check, so a null array throws there.
-        if (img == null || img.Length - currentCounter < 0 || 
-            !img[img.Length - currentCounter])
+        if (images == null || images.Length - currentCounter < 0 || 
+            !images[images.Length - currentCounter])
         {
             DisableAll();
             currentCounter = -1;
             return;
         }
 
-        imageMessage.sprite = img[img.Length - currentCounter];
+        imageMessage.sprite = images[images.Length - currentCounter];
         myImage.enabled = true;
 
         //Setting the text
-        messageText.text = m;
+        messageText.text = message;
 
         //Allocating our onclick button for the back
         close.onClick.AddListener(Decline);
