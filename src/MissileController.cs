@@ -30,7 +30,7 @@ public class MissileController : MonoBehaviour
 
     float DAMP_TIME = 0.2f;
 
-    float INITIAL_X = 2f;
+    float distanceBeforeSteering = 2f;
 
     Camera myCam;
 
@@ -57,10 +57,10 @@ public class MissileController : MonoBehaviour
     {
         if(active)
         {
-            Quaternion qrigh = Quaternion.LookRotation(myCam.ScreenToWorldPoint(Input.mousePosition) - myTransform.position, Vector3.up);
+            Quaternion lookRotation = Quaternion.LookRotation(myCam.ScreenToWorldPoint(Input.mousePosition) - myTransform.position, Vector3.up);
             // Only the z part of the look rotation is kept, doubled, with w forced to 1, giving a
             // 2D tilt toward the pointer rather than a true 3D look rotation.
-            myTransform.rotation = new Quaternion(0, 0, qrigh.z * 2, Quaternion.identity.w);
+            myTransform.rotation = new Quaternion(0, 0, lookRotation.z * 2, Quaternion.identity.w);
 
             if (myTransform.position.x >= rightSide)
             {
@@ -77,12 +77,12 @@ public class MissileController : MonoBehaviour
         }
         else
         {
-            // Before steering, the missile drifts right for INITIAL_X world units (2 at XSPEED 2,
+            // Before steering, the missile drifts right for distanceBeforeSteering world units (2 at XSPEED 2,
             // about one second), still parented where it was spawned.
-            if(INITIAL_X > 0)
+            if(distanceBeforeSteering > 0)
             {
                 myTransform.position += new Vector3(GameController.SmoothUnscaledDeltaTime() * XSPEED, 0);
-                INITIAL_X -= GameController.SmoothUnscaledDeltaTime() * XSPEED;
+                distanceBeforeSteering -= GameController.SmoothUnscaledDeltaTime() * XSPEED;
             }
             else
             {

@@ -112,9 +112,9 @@ public class MoveWithLevel : MonoBehaviour
         }
     }
 
-    public void SetAlignment(GameObject obj, float width)
+    public void SetAlignment(GameObject leftNeighbour, float width)
     {
-        leftMostObject = obj;
+        leftMostObject = leftNeighbour;
         BlockWidth = width;
     }
 

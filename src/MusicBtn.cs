@@ -8,7 +8,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class MusicBtn : MonoBehaviour
 {
-    Button myB;
+    Button button;
 
     //If Music On, it Shows This Image
     public Sprite MusicOn;
@@ -17,18 +17,18 @@ public class MusicBtn : MonoBehaviour
 
     void Start()
     {
-        myB = GetComponent<Button>();
+        button = GetComponent<Button>();
 
         if (AudioController.musicOn)
         {
-            myB.image.sprite = MusicOn;
+            button.image.sprite = MusicOn;
         }
         else
         {
-            myB.image.sprite = MusicOff;
+            button.image.sprite = MusicOff;
         }
 
-        myB.onClick.AddListener(ButtonOnClick);
+        button.onClick.AddListener(ButtonOnClick);
     }
 
     /// <summary>
@@ -37,30 +37,30 @@ public class MusicBtn : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        if (myB == null)
+        if (button == null)
         {
-            myB = GetComponent<Button>();
+            button = GetComponent<Button>();
         }
 
         if (AudioController.musicOn)
         {
-            myB.image.sprite = MusicOn;
+            button.image.sprite = MusicOn;
         }
         else
         {
-            myB.image.sprite = MusicOff;
+            button.image.sprite = MusicOff;
         }
     }
 
     void ButtonOnClick()
     {
-        if (myB.image.sprite == MusicOff)
+        if (button.image.sprite == MusicOff)
         {
-            myB.image.sprite = MusicOn;
+            button.image.sprite = MusicOn;
         }
         else
         {
-            myB.image.sprite = MusicOff;
+            button.image.sprite = MusicOff;
         }
     }
 
@@ -68,11 +68,11 @@ public class MusicBtn : MonoBehaviour
     {
         if (set)
         {
-            myB.image.sprite = MusicOn;
+            button.image.sprite = MusicOn;
         }
         else
         {
-            myB.image.sprite = MusicOff;
+            button.image.sprite = MusicOff;
         }
     }
 }

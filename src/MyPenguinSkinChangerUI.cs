@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class MyPenguinSkinChangerUI : MonoBehaviour
 {
     private Image myImage;
-    private RectTransform originalTransform;
+    private RectTransform rectTransform;
 
     public Vector2[] HatPositions;
     public Vector2[] ShoePositions;
@@ -23,7 +23,7 @@ public class MyPenguinSkinChangerUI : MonoBehaviour
     void Start()
     {
         myImage = GetComponent<Image>();
-        originalTransform = GetComponent<RectTransform>();
+        rectTransform = GetComponent<RectTransform>();
         purchase = GameObject.FindObjectOfType<PenguinItemPurchase>();
     }
 
@@ -39,7 +39,7 @@ public class MyPenguinSkinChangerUI : MonoBehaviour
             if (Hat)
             {
                 //None equipped
-                if (PenguinItemPurchase.activeHead == -1)
+                if (PenguinItemPurchase.activeHead == PenguinItemPurchase.NO_ITEM)
                 {
                     ChangeImage(RegularImage, -1);
                 }
@@ -52,7 +52,7 @@ public class MyPenguinSkinChangerUI : MonoBehaviour
             if (Body)
             {
                 //None equipped
-                if (PenguinItemPurchase.activeBody == -1)
+                if (PenguinItemPurchase.activeBody == PenguinItemPurchase.NO_ITEM)
                 {
                     ChangeImage(RegularImage, -1);
                 }
@@ -65,7 +65,7 @@ public class MyPenguinSkinChangerUI : MonoBehaviour
             if (Feet)
             {
                 //None equipped
-                if (PenguinItemPurchase.activeFeet == -1)
+                if (PenguinItemPurchase.activeFeet == PenguinItemPurchase.NO_ITEM)
                 {
                     ChangeImage(RegularImage, -1);
                 }
@@ -78,7 +78,7 @@ public class MyPenguinSkinChangerUI : MonoBehaviour
             if (Cape)
             {
                 //None equipped
-                if (PenguinItemPurchase.activeCape == -1)
+                if (PenguinItemPurchase.activeCape == PenguinItemPurchase.NO_ITEM)
                 {
                     ChangeImage(RegularImage, -1);
                 }
@@ -92,18 +92,18 @@ public class MyPenguinSkinChangerUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows a sprite at its native size. A null sprite hides the image. spriteVal indexes
+    /// Shows a sprite at its native size. A null sprite hides the image. positionIndex indexes
     /// HatPositions or ShoePositions and must be within range; -1 means "no offset".
     /// </summary>
-    public void ChangeImage(Sprite changeTo, int spriteVal)
+    public void ChangeImage(Sprite changeTo, int positionIndex)
     {
         //Just checks in case
         if (!myImage) {
             myImage = GetComponent<Image>();
         }
-        if (!originalTransform)
+        if (!rectTransform)
         {
-            originalTransform = GetComponent<RectTransform>();
+            rectTransform = GetComponent<RectTransform>();
         }
 
 
@@ -124,30 +124,30 @@ public class MyPenguinSkinChangerUI : MonoBehaviour
             {
                 // The linked leg mirrors the change. The two legs must not link to each other, or
                 // this recurses without end.
-                otherLeg.ChangeImage(changeTo, spriteVal);
+                otherLeg.ChangeImage(changeTo, positionIndex);
             }
 
-            if (spriteVal != -1 && Hat)
+            if (positionIndex != -1 && Hat)
             {
                 //Change positions of the head and shoes
-                originalTransform.localPosition = HatPositions[spriteVal];
+                rectTransform.localPosition = HatPositions[positionIndex];
             }
 
             //Change positions of the head and shoes
             if (Feet)
             {
-                if (spriteVal != -1)
+                if (positionIndex != -1)
                 {
-                    originalTransform.localPosition = ShoePositions[spriteVal];
+                    rectTransform.localPosition = ShoePositions[positionIndex];
                 }
                 else if (otherLeg)
                 {
                     // A leg that has a partner resets to the origin; a lone leg sits at x = -12.
-                    originalTransform.localPosition = new Vector2(0, 0);
+                    rectTransform.localPosition = new Vector2(0, 0);
                 }
                 else
                 {
-                    originalTransform.localPosition = new Vector2(-12, 0);
+                    rectTransform.localPosition = new Vector2(-12, 0);
                 }
             }
         }

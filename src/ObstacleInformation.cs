@@ -78,18 +78,18 @@ public class ObstacleInformation : MonoBehaviour {
     {
         for (int i = 0; i < Obstacles.Length; i++)
         {
-            Obstacle temp = Obstacles[i].GetComponent<Obstacle>();
-            int type = (int)temp.type;
+            Obstacle obstacle = Obstacles[i].GetComponent<Obstacle>();
+            int type = (int)obstacle.type;
             ObstacleInfo[type, (int)OInfo.POSITION] = i;
-            ObstacleInfo[type, (int)OInfo.CAN_SPAWN] = (int)temp.canSpawn;
-            ObstacleInfo[type, (int)OInfo.CURRENT_PROBABILITY] = temp.probability;
-            ObstacleInfo[type, (int)OInfo.BLOCKS_TO_WAIT] = temp.SpaceBetweenObstacles;
+            ObstacleInfo[type, (int)OInfo.CAN_SPAWN] = (int)obstacle.canSpawn;
+            ObstacleInfo[type, (int)OInfo.CURRENT_PROBABILITY] = obstacle.probability;
+            ObstacleInfo[type, (int)OInfo.BLOCKS_TO_WAIT] = obstacle.SpaceBetweenObstacles;
             // Stored as the amount added per frame in UpdateObstacle, not per block.
-            ObstacleInfo[type, (int)OInfo.PROBABILITY_INCREASE] = temp.probabilityIncrease / temp.probabilityIncreaseBlocks;
-            ObstacleInfo[type, (int)OInfo.CAN_SPAWN_DISTANCE] = temp.canSpawnDistance;
-            ObstacleInfo[type, (int)OInfo.MAX_PROBABILITY] = temp.maxProbability;
-            ObstacleInfo[type, (int)OInfo.BLOCKS_TO_WAIT_AFTER] = temp.SpaceAfterObstacles;
-            ObstacleInfo[type, (int)OInfo.ONLY_CAVE] = (int)temp.OnlyCave;
+            ObstacleInfo[type, (int)OInfo.PROBABILITY_INCREASE] = obstacle.probabilityIncrease / obstacle.probabilityIncreaseBlocks;
+            ObstacleInfo[type, (int)OInfo.CAN_SPAWN_DISTANCE] = obstacle.canSpawnDistance;
+            ObstacleInfo[type, (int)OInfo.MAX_PROBABILITY] = obstacle.maxProbability;
+            ObstacleInfo[type, (int)OInfo.BLOCKS_TO_WAIT_AFTER] = obstacle.SpaceAfterObstacles;
+            ObstacleInfo[type, (int)OInfo.ONLY_CAVE] = (int)obstacle.OnlyCave;
         }
     }
 	// Update is called once per frame
@@ -142,14 +142,14 @@ public class ObstacleInformation : MonoBehaviour {
 
     public bool GetSpawn(int obst)
     {
-        if((int)ObstacleInfo[obst, (int)OInfo.ONLY_CAVE] == 1)
+        if((int)ObstacleInfo[obst, (int)OInfo.ONLY_CAVE] == (int)OConstants.TRUE)
         {
             // Cave-only types count as spawnable only while the cave allows cave obstacles.
-            return levelCreator.canSpawnCaveObstacle && (int)ObstacleInfo[obst, (int)OInfo.CAN_SPAWN] == 1;
+            return levelCreator.canSpawnCaveObstacle && (int)ObstacleInfo[obst, (int)OInfo.CAN_SPAWN] == (int)OConstants.TRUE;
         }
         else
         {
-            return (int)ObstacleInfo[obst, (int)OInfo.CAN_SPAWN] == 1;
+            return (int)ObstacleInfo[obst, (int)OInfo.CAN_SPAWN] == (int)OConstants.TRUE;
         }
     }
 

@@ -107,8 +107,8 @@ public class ObstacleSpawner : MonoBehaviour {
     {
         float posX = floor.transform.position.x + floor.GetComponent<FloorSettings>().GetActiveSprite().bounds.center.x;
         // Places the obstacle one third of a block height above the floor's origin.
-        Vector3 cPosition = new Vector3(posX , floor.transform.position.y + (BlockHeight * 1/3), floor.transform.position.z);
-        Instantiate(ReadyToSpawn, cPosition, Quaternion.identity, floor.GetComponent<Transform>());
+        Vector3 spawnPosition = new Vector3(posX , floor.transform.position.y + (BlockHeight * 1/3), floor.transform.position.z);
+        Instantiate(ReadyToSpawn, spawnPosition, Quaternion.identity, floor.GetComponent<Transform>());
         ResetVariables();
     } 
 

@@ -58,7 +58,7 @@ public class OrcaController : MonoBehaviour
 
 		cameraRight = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x;//Camera Right
         // Kept 3 units below the water line and 3 above the bottom so the sprite never pokes out
-        // of the water band; ClamPositions enforces this every frame.
+        // of the water band; ClampPositions enforces this every frame.
         WATER_LINE = WorldDefiners.GetWaterLine()-3;
         BOTTOM_LINE = WorldDefiners.GetBotOffWorld()+3;
 
@@ -207,7 +207,7 @@ public class OrcaController : MonoBehaviour
     }
 
     void LateUpdate(){
-        ClamPositions();
+        ClampPositions();
     }
 
     /* Moves after animation has finished */
@@ -233,7 +233,7 @@ public class OrcaController : MonoBehaviour
         if(YDirection!=STILL){//if orca is not relaxed
             Quaternion lookRotation = Quaternion.LookRotation(penguinTransform.position - myTransform.position, Vector3.up);
             // Only the z part of the look rotation is kept, tilting the sprite toward the penguin
-            // in 2D. ClamPositions then limits this tilt.
+            // in 2D. ClampPositions then limits this tilt.
             transform.rotation = new Quaternion(0, 0, lookRotation.z, Quaternion.identity.w);
         }else if(!Mathf.Approximately(myTransform.rotation.z, 0))
             transform.rotation = new Quaternion(0, 0, Mathf.SmoothDamp(myTransform.rotation.z, 0, ref ReferenceAngle, 0.5f), Quaternion.identity.w);
@@ -241,7 +241,7 @@ public class OrcaController : MonoBehaviour
 		myBody.velocity = Vector2.SmoothDamp(myBody.velocity, targetVelocity, ref ReferenceVelocity, 0.25f);
     }
 
-    void ClamPositions(){
+    void ClampPositions(){
         myTransform.position = new Vector2(myTransform.position.x, Mathf.Clamp(myTransform.position.y, BOTTOM_LINE, WATER_LINE));
         if(myTransform.position.y > WATER_LINE || myTransform.position.y < BOTTOM_LINE || myTransform.position.x < PENGUIN_X)
             transform.rotation = new Quaternion(0, 0, Mathf.SmoothDamp(myTransform.rotation.z, 0, ref ReferenceAngle, 0.5f), Quaternion.identity.w);

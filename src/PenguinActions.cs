@@ -186,8 +186,7 @@ public class PenguinActions : MonoBehaviour {
         // Only Y is copied; X stays where the penguin already is.
         myTransform.position = new Vector3(myTransform.position.x, positionToFollow.position.y);
         Vector3 rotVec = new Vector3(0, 0, rotationToFollow.transform.eulerAngles.z);
-        Quaternion addRot = Quaternion.Euler(rotVec);
-        myTransform.rotation = addRot;
+        myTransform.rotation = Quaternion.Euler(rotVec);
     }
 
     void TripFunction() {
@@ -216,7 +215,7 @@ public class PenguinActions : MonoBehaviour {
             SetInvinsible(CAMERA_SHAKE + 2);
             LockPenguin(true);
             Invoke("ResetTrip", CAMERA_SHAKE);
-            levelControl.ChangeSpeed(0f, 0.5f);
+            levelControl.ChangeSpeed(0f, HALT_TIME);
         }
     }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PenguinAnimation : MonoBehaviour {
     // Other Scripts
-    PenguinState myState;
+    PenguinState penguinState;
 
     public GameObject animatorObject;
     Animator animator;
@@ -36,7 +36,7 @@ public class PenguinAnimation : MonoBehaviour {
 
     void Start() {
         myCam = Camera.main;
-        myState = GetComponentInParent<PenguinState>();
+        penguinState = GetComponentInParent<PenguinState>();
         animator = animatorObject.GetComponent<Animator>();
         myTransform = transform;
     }
@@ -50,9 +50,9 @@ public class PenguinAnimation : MonoBehaviour {
     /// state of the previous frame, which lets the water exit be detected.
     /// </summary>
     private void LateUpdate() {
-        lastState = myState.myState;
+        lastState = penguinState.myState;
 
-        if (myState.myState == PenguinState.State.WATER) {
+        if (penguinState.myState == PenguinState.State.WATER) {
             // Works on the raw quaternion z component rather than an angle, scaled by 180, clamped
             // to -50..40, then mapped back by /180 and *1.8.
             float newRot = Mathf.Clamp((myTransform.rotation.z * 180), -50, 40);
@@ -62,23 +62,23 @@ public class PenguinAnimation : MonoBehaviour {
 
     void StateChanger() {
         if (NoContinue()) { return; }
-        if (myState.myState == PenguinState.State.JUMP) {
+        if (penguinState.myState == PenguinState.State.JUMP) {
             ActivateAnim(ANIM_JUMP);
         }
-        if (myState.myState == PenguinState.State.GROUND) {
+        if (penguinState.myState == PenguinState.State.GROUND) {
             ActivateAnim(ANIM_RUN);
         }
-        if (myState.myState == PenguinState.State.SLIDE) {
+        if (penguinState.myState == PenguinState.State.SLIDE) {
             ActivateAnim(ANIM_SLIDE);
         }
-        if (myState.myState == PenguinState.State.FALLING) {
+        if (penguinState.myState == PenguinState.State.FALLING) {
             if (CanDive()) {
                ActivateAnim(ANIM_DIVE);
             } else {
                ActivateAnim(ANIM_FALL);
             }   
         }
-        if (myState.myState == PenguinState.State.WATER) {
+        if (penguinState.myState == PenguinState.State.WATER) {
             if (Time.timeScale > 0) {
                 if (!Input.GetMouseButton(0) && !Input.GetMouseButton(1)) {
                     // With no mouse button held, the tilt eases back to level over about a second.
@@ -94,7 +94,7 @@ public class PenguinAnimation : MonoBehaviour {
         }
 
         // Leaving water clears the tilt built up while swimming.
-        if (lastState == PenguinState.State.WATER && myState.myState != PenguinState.State.WATER) {
+        if (lastState == PenguinState.State.WATER && penguinState.myState != PenguinState.State.WATER) {
             myTransform.rotation = new Quaternion(0, 0, 0, Quaternion.identity.w);
         }
     }

@@ -23,8 +23,8 @@ public class PenguinFinal : MonoBehaviour {
 
     public GameObject Body;
     public GameObject DeathParticle;
-    GameObject DeathToll_SP;
-    GameObject DeathEXPL_SP;
+    GameObject deathParticleInstance;
+    GameObject deathExplosionInstance;
 
     bool move = false;
     GameObject block;
@@ -43,9 +43,9 @@ public class PenguinFinal : MonoBehaviour {
 
     public void Initialize() {
         gameStages.EndGameDeathSequence();
-        DeathEXPL_SP = Instantiate(DeathParticleEXPL, myTransform.position, Quaternion.identity);
-        Destroy(DeathEXPL_SP, 0.5f);
-        DeathToll_SP = Instantiate(DeathParticle, myTransform.position, Quaternion.identity, myTransform);
+        deathExplosionInstance = Instantiate(DeathParticleEXPL, myTransform.position, Quaternion.identity);
+        Destroy(deathExplosionInstance, 0.5f);
+        deathParticleInstance = Instantiate(DeathParticle, myTransform.position, Quaternion.identity, myTransform);
         Body.SetActive(false);
         GetComponent<BoxCollider2D>().enabled = false;
         physics.oxygen = 100f;
@@ -81,15 +81,15 @@ public class PenguinFinal : MonoBehaviour {
 
     void Continue() {
         levelControl.ChangeSpeed(1, 1);
-        DeathEXPL_SP = Instantiate(DeathParticleEXPL, myTransform.position, Quaternion.identity);
-        Destroy(DeathEXPL_SP, 0.5f);
+        deathExplosionInstance = Instantiate(DeathParticleEXPL, myTransform.position, Quaternion.identity);
+        Destroy(deathExplosionInstance, 0.5f);
         actions.LockPenguin(false);
         actions.FreezePenguin(false);
         state.Died(false);
         Body.SetActive(true);
         move = false;
         GetComponent<BoxCollider2D>().enabled = true;
-        Destroy(DeathToll_SP);
+        Destroy(deathParticleInstance);
         // Gives 1.5 seconds of grace after respawn so a hazard at the spawn point cannot kill
         // again at once.
         actions.SetInvinsible(1.5f);

@@ -4,7 +4,7 @@ public class PenguinInitial : MonoBehaviour {
 
     float InitialXPos;
     Transform myTransform;
-    bool start;
+    bool reachedStart;
     bool canStart=false;
 
     float XPositionPercent = 0.25f;
@@ -12,12 +12,12 @@ public class PenguinInitial : MonoBehaviour {
     float movementSpeed = 5;
 
     void Start() {
-        Camera cam = Camera.main.GetComponent<Camera>();
-        float screenMinXDist = cam.ViewportToWorldPoint(new Vector3(0.0f,0, 0)).x;
+        Camera cam = Camera.main;
+        float screenLeftX = cam.ViewportToWorldPoint(new Vector3(0.0f,0, 0)).x;
         float widthDist = cam.orthographicSize * 2.0f * cam.aspect;
         // Places the start point a quarter of the screen width in from the left edge; e.g. size 5
         // and aspect 2 give width 20, so 5 units right of the edge.
-        InitialXPos = screenMinXDist + (widthDist * XPositionPercent);
+        InitialXPos = screenLeftX + (widthDist * XPositionPercent);
         myTransform = transform;
     }
 
@@ -35,17 +35,17 @@ public class PenguinInitial : MonoBehaviour {
 
     void MovePenguin() {
         Vector3 pos = new Vector3(InitialXPos, myTransform.position.y, myTransform.position.z);
-        // Snaps to the target when the next step would pass it, avoiding overshoot; start keeps
+        // Snaps to the target when the next step would pass it, avoiding overshoot; reachedStart keeps
         // this branch from running twice.
-        if ((myTransform.position.x + movementSpeed * Time.deltaTime) > pos.x && !start) {
-            start = true;
+        if ((myTransform.position.x + movementSpeed * Time.deltaTime) > pos.x && !reachedStart) {
+            reachedStart = true;
             myTransform.position = pos;
             Invoke("StartGame", StartGameTime);
             GetComponent<PenguinPhysics>().SetInitialX(InitialXPos);
             GetComponent<PenguinAnimation>().SetTired(true);
             // Uses the same delay as StartGame, so the hop and the game start land together.
             Invoke("MoveBear", StartGameTime);
-        } else if (!start) {
+        } else if (!reachedStart) {
             myTransform.position += new Vector3(movementSpeed * Time.deltaTime, 0);
         }
 

@@ -32,7 +32,7 @@ public class PenguinItemPurchase : MonoBehaviour {
     /// the key that stores the equipped hat index, so it must stay directly after the last real
     /// hat.
     /// </summary>
-    private static string[] HatTypesS = new string[]
+    private static string[] HatKeys = new string[]
     {
         "Sombrero_Hat",
         "TopHat_Hat",
@@ -100,7 +100,7 @@ public class PenguinItemPurchase : MonoBehaviour {
     /// Keys follow BodyTypes order. The last entry, at index BodyTypes.SIZE, stores the equipped
     /// body.
     /// </summary>
-    private static string[] BodyTypesS = new string[]
+    private static string[] BodyKeys = new string[]
     {
         "Skin_Anime",
         "Skin_BlueDress",
@@ -162,7 +162,7 @@ public class PenguinItemPurchase : MonoBehaviour {
     /// Keys follow CapeTypes order. The last entry, at index CapeTypes.SIZE, stores the equipped
     /// cape.
     /// </summary>
-    private static string[] CapeTypesS = new string[]
+    private static string[] CapeKeys = new string[]
     {
         "Cape_Red",
         "Cape_Yellow",
@@ -190,7 +190,7 @@ public class PenguinItemPurchase : MonoBehaviour {
     /// Keys follow FeetTypes order. The last entry, at index FeetTypes.SIZE, stores the equipped
     /// feet.
     /// </summary>
-    private static string[] FeetTypesS = new string[]
+    private static string[] FeetKeys = new string[]
     {
         "Skin_Shoe_AnimeCosplay",
         "Skin_Shoe_Clown",
@@ -235,7 +235,7 @@ public class PenguinItemPurchase : MonoBehaviour {
     public static int activeFeet = -1;
 
     /// <summary>
-    /// SIZE counts the real items and also indexes the active key in HatTypesS. NONE is what
+    /// SIZE counts the real items and also indexes the active key in HatKeys. NONE is what
     /// ChangeSkin takes to unequip. New hats must go before SIZE.
     /// </summary>
     public enum HatTypes
@@ -346,24 +346,24 @@ public class PenguinItemPurchase : MonoBehaviour {
     /// </summary>
     void Awake()
     {
-        if (!StoredData.GetExists(HatTypesS[(int)HatTypes.SIZE]))
+        if (!StoredData.GetExists(HatKeys[(int)HatTypes.SIZE]))
         {
             //Hats
-            StoredData.SaveData(HatTypesS[(int)HatTypes.SIZE], NO_ITEM);
+            StoredData.SaveData(HatKeys[(int)HatTypes.SIZE], NO_ITEM);
 
             //Cloths
-            StoredData.SaveData(BodyTypesS[(int)BodyTypes.SIZE], NO_ITEM);
+            StoredData.SaveData(BodyKeys[(int)BodyTypes.SIZE], NO_ITEM);
 
             //Shoes
-            StoredData.SaveData(FeetTypesS[(int)FeetTypes.SIZE], NO_ITEM);
+            StoredData.SaveData(FeetKeys[(int)FeetTypes.SIZE], NO_ITEM);
 
             //Cape
-            StoredData.SaveData(CapeTypesS[(int)CapeTypes.SIZE], NO_ITEM);
+            StoredData.SaveData(CapeKeys[(int)CapeTypes.SIZE], NO_ITEM);
         }
-        activeHead = StoredData.GetInt(HatTypesS[(int)HatTypes.SIZE]);
-        activeBody = StoredData.GetInt(BodyTypesS[(int)BodyTypes.SIZE]);
-        activeFeet = StoredData.GetInt(FeetTypesS[(int)FeetTypes.SIZE]);
-        activeCape = StoredData.GetInt(CapeTypesS[(int)CapeTypes.SIZE]);
+        activeHead = StoredData.GetInt(HatKeys[(int)HatTypes.SIZE]);
+        activeBody = StoredData.GetInt(BodyKeys[(int)BodyTypes.SIZE]);
+        activeFeet = StoredData.GetInt(FeetKeys[(int)FeetTypes.SIZE]);
+        activeCape = StoredData.GetInt(CapeKeys[(int)CapeTypes.SIZE]);
 
         // Price arrays are rebuilt on every Awake. Any item left unassigned below would cost 0.
         Hat_Prices = new int[(int)HatTypes.SIZE];
@@ -452,46 +452,46 @@ public class PenguinItemPurchase : MonoBehaviour {
 	/// </summary>
 	public static bool GetUnlocked(HatTypes type)
     {
-        if (!StoredData.GetExists(HatTypesS[(int)type]))
+        if (!StoredData.GetExists(HatKeys[(int)type]))
         {
-            StoredData.SaveData(HatTypesS[(int)type], false);
+            StoredData.SaveData(HatKeys[(int)type], false);
             return false;
         }
 
-        return StoredData.GetBool(HatTypesS[(int)type]);
+        return StoredData.GetBool(HatKeys[(int)type]);
     }
 
     public static bool GetUnlocked(BodyTypes type)
     {
-        if (!StoredData.GetExists(BodyTypesS[(int)type]))
+        if (!StoredData.GetExists(BodyKeys[(int)type]))
         {
-            StoredData.SaveData(BodyTypesS[(int)type], false);
+            StoredData.SaveData(BodyKeys[(int)type], false);
             return false;
         }
 
-        return StoredData.GetBool(BodyTypesS[(int)type]);
+        return StoredData.GetBool(BodyKeys[(int)type]);
     }
 
     public static bool GetUnlocked(FeetTypes type)
     {
-        if (!StoredData.GetExists(FeetTypesS[(int)type]))
+        if (!StoredData.GetExists(FeetKeys[(int)type]))
         {
-            StoredData.SaveData(FeetTypesS[(int)type], false);
+            StoredData.SaveData(FeetKeys[(int)type], false);
             return false;
         }
 
-        return StoredData.GetBool(FeetTypesS[(int)type]);
+        return StoredData.GetBool(FeetKeys[(int)type]);
     }
 
     public static bool GetUnlocked(CapeTypes type)
     {
-        if (!StoredData.GetExists(CapeTypesS[(int)type]))
+        if (!StoredData.GetExists(CapeKeys[(int)type]))
         {
-            StoredData.SaveData(CapeTypesS[(int)type], false);
+            StoredData.SaveData(CapeKeys[(int)type], false);
             return false;
         }
 
-        return StoredData.GetBool(CapeTypesS[(int)type]);
+        return StoredData.GetBool(CapeKeys[(int)type]);
     }
 
     /// <summary>
@@ -539,22 +539,22 @@ public class PenguinItemPurchase : MonoBehaviour {
 
     public static bool PurchaseItem(HatTypes type)
     {
-        return GoldPurchaseController.PurchasePenguinSkin(HatTypesS[(int)type], Hat_Prices[(int)type]) == GoldPurchaseController.PurchaseStates.SUCCESS;
+        return GoldPurchaseController.PurchasePenguinSkin(HatKeys[(int)type], Hat_Prices[(int)type]) == GoldPurchaseController.PurchaseStates.SUCCESS;
     }
 
     public static bool PurchaseItem(BodyTypes type)
     {
-        return GoldPurchaseController.PurchasePenguinSkin(BodyTypesS[(int)type], Body_Prices[(int)type]) == GoldPurchaseController.PurchaseStates.SUCCESS;
+        return GoldPurchaseController.PurchasePenguinSkin(BodyKeys[(int)type], Body_Prices[(int)type]) == GoldPurchaseController.PurchaseStates.SUCCESS;
     }
 
     public static bool PurchaseItem(FeetTypes type)
     {
-        return GoldPurchaseController.PurchasePenguinSkin(FeetTypesS[(int)type], Feet_Prices[(int)type]) == GoldPurchaseController.PurchaseStates.SUCCESS;
+        return GoldPurchaseController.PurchasePenguinSkin(FeetKeys[(int)type], Feet_Prices[(int)type]) == GoldPurchaseController.PurchaseStates.SUCCESS;
     }
 
     public static bool PurchaseItem(CapeTypes type)
     {
-        return GoldPurchaseController.PurchasePenguinSkin(CapeTypesS[(int)type], Cape_Prices[(int)type]) == GoldPurchaseController.PurchaseStates.SUCCESS;
+        return GoldPurchaseController.PurchasePenguinSkin(CapeKeys[(int)type], Cape_Prices[(int)type]) == GoldPurchaseController.PurchaseStates.SUCCESS;
     }
 
     /// <summary>
@@ -563,22 +563,22 @@ public class PenguinItemPurchase : MonoBehaviour {
     /// </summary>
     public static bool PurchaseItem(HatTypes type, int price)
     {
-        return GoldPurchaseController.PurchasePenguinSkin(HatTypesS[(int)type], price) == GoldPurchaseController.PurchaseStates.SUCCESS;
+        return GoldPurchaseController.PurchasePenguinSkin(HatKeys[(int)type], price) == GoldPurchaseController.PurchaseStates.SUCCESS;
     }
 
     public static bool PurchaseItem(BodyTypes type, int price)
     {
-        return GoldPurchaseController.PurchasePenguinSkin(BodyTypesS[(int)type], price) == GoldPurchaseController.PurchaseStates.SUCCESS;
+        return GoldPurchaseController.PurchasePenguinSkin(BodyKeys[(int)type], price) == GoldPurchaseController.PurchaseStates.SUCCESS;
     }
 
     public static bool PurchaseItem(FeetTypes type, int price)
     {
-        return GoldPurchaseController.PurchasePenguinSkin(FeetTypesS[(int)type], price) == GoldPurchaseController.PurchaseStates.SUCCESS;
+        return GoldPurchaseController.PurchasePenguinSkin(FeetKeys[(int)type], price) == GoldPurchaseController.PurchaseStates.SUCCESS;
     }
 
     public static bool PurchaseItem(CapeTypes type, int price)
     {
-        return GoldPurchaseController.PurchasePenguinSkin(CapeTypesS[(int)type], price) == GoldPurchaseController.PurchaseStates.SUCCESS;
+        return GoldPurchaseController.PurchasePenguinSkin(CapeKeys[(int)type], price) == GoldPurchaseController.PurchaseStates.SUCCESS;
     }
     
     /// <summary>
@@ -592,7 +592,7 @@ public class PenguinItemPurchase : MonoBehaviour {
         // call.
         if (type == HatTypes.NONE) //No hat
         {
-            StoredData.SaveData(HatTypesS[(int)HatTypes.SIZE], NO_ITEM);
+            StoredData.SaveData(HatKeys[(int)HatTypes.SIZE], NO_ITEM);
             activeHead = NO_ITEM;
             return true;
         }
@@ -601,7 +601,7 @@ public class PenguinItemPurchase : MonoBehaviour {
             return false;
         }
 
-        StoredData.SaveData(HatTypesS[(int)HatTypes.SIZE], (int)type);
+        StoredData.SaveData(HatKeys[(int)HatTypes.SIZE], (int)type);
         activeHead = (int)type;
         return true;
     }
@@ -610,7 +610,7 @@ public class PenguinItemPurchase : MonoBehaviour {
     {
         if (type == BodyTypes.NONE) //No body
         {
-            StoredData.SaveData(BodyTypesS[(int)BodyTypes.SIZE], NO_ITEM);
+            StoredData.SaveData(BodyKeys[(int)BodyTypes.SIZE], NO_ITEM);
             activeBody = NO_ITEM;
             return true;
         }
@@ -619,7 +619,7 @@ public class PenguinItemPurchase : MonoBehaviour {
             return false;
         }
 
-        StoredData.SaveData(BodyTypesS[(int)BodyTypes.SIZE], (int)type);
+        StoredData.SaveData(BodyKeys[(int)BodyTypes.SIZE], (int)type);
         activeBody = (int)type;
         return true;
     }
@@ -628,7 +628,7 @@ public class PenguinItemPurchase : MonoBehaviour {
     {
         if (type == FeetTypes.NONE) //No feet
         {
-            StoredData.SaveData(FeetTypesS[(int)FeetTypes.SIZE], NO_ITEM);
+            StoredData.SaveData(FeetKeys[(int)FeetTypes.SIZE], NO_ITEM);
             activeFeet = NO_ITEM;
             return true;
         }
@@ -637,7 +637,7 @@ public class PenguinItemPurchase : MonoBehaviour {
             return false;
         }
 
-        StoredData.SaveData(FeetTypesS[(int)FeetTypes.SIZE], (int)type);
+        StoredData.SaveData(FeetKeys[(int)FeetTypes.SIZE], (int)type);
         activeFeet = (int)type;
         return true;
     }
@@ -646,7 +646,7 @@ public class PenguinItemPurchase : MonoBehaviour {
     {
         if (type == CapeTypes.NONE) //No cape
         {
-            StoredData.SaveData(CapeTypesS[(int)CapeTypes.SIZE], NO_ITEM);
+            StoredData.SaveData(CapeKeys[(int)CapeTypes.SIZE], NO_ITEM);
             activeCape = NO_ITEM;
             return true;
         }
@@ -655,7 +655,7 @@ public class PenguinItemPurchase : MonoBehaviour {
             return false;
         }
 
-        StoredData.SaveData(CapeTypesS[(int)CapeTypes.SIZE], (int)type);
+        StoredData.SaveData(CapeKeys[(int)CapeTypes.SIZE], (int)type);
         activeCape = (int)type;
         return true;
     }
@@ -674,46 +674,45 @@ public class PenguinItemPurchase : MonoBehaviour {
             int type = Random.Range(0, TYPES_OF_CLOTHES);
             // Reset for each unlock, so one slot running out of items does not stop the next
             // unlock from retrying it.
-            bool[] repeated = new bool[TYPES_OF_CLOTHES];
-            bool getAllTypes = false;
+            bool[] triedSlots = new bool[TYPES_OF_CLOTHES];
+            bool gotSprite = false;
 
-            while (!getAllTypes)
+            while (!gotSprite)
             {
                 if (type == 0)
                 {
-                    sprites[i] = GetTypeZero();
-                    repeated[0] = true;
+                    sprites[i] = UnlockRandomHat();
+                    triedSlots[0] = true;
                 }
                 else if (type == 1)
                 {
-                    sprites[i] = GetTypeOne();
-                    repeated[1] = true;
+                    sprites[i] = UnlockRandomBody();
+                    triedSlots[1] = true;
                 }
                 else if (type == 2)
                 {
-                    sprites[i] = GetTypeTwo();
-                    repeated[2] = true;
+                    sprites[i] = UnlockRandomFeet();
+                    triedSlots[2] = true;
                 }
                 else if (type == 3)
                 {
-                    // Slot 3 is capes, handled by GetTypeFour.
-                    sprites[i] = GetTypeFour();
-                    repeated[3] = true;
+                    sprites[i] = UnlockRandomCape();
+                    triedSlots[3] = true;
                 }
 
                 // A null sprite means the slot has no locked items left. Move to the lowest slot
                 // not yet tried, or give up once all four have been tried.
                 if (sprites[i] == null)
                 {
-                    if (!repeated[0]) type = 0;
-                    else if (!repeated[1]) type = 1;
-                    else if (!repeated[2]) type = 2;
-                    else if (!repeated[3]) type = 3;
+                    if (!triedSlots[0]) type = 0;
+                    else if (!triedSlots[1]) type = 1;
+                    else if (!triedSlots[2]) type = 2;
+                    else if (!triedSlots[3]) type = 3;
                     else break;
                 }
                 else
                 {
-                    getAllTypes = true;
+                    gotSprite = true;
                 }           
             }
         }
@@ -725,18 +724,18 @@ public class PenguinItemPurchase : MonoBehaviour {
     /// Unlocks one random locked hat for free and returns its sprite, or null when all hats are
     /// owned.
     /// </summary>
-    private static Sprite GetTypeZero()
+    private static Sprite UnlockRandomHat()
     {
-        int[] hatAux = new int[(int)HatTypes.SIZE];
+        int[] lockedHats = new int[(int)HatTypes.SIZE];
         int index = -1;
 
         for (int j = 0; j < (int)HatTypes.SIZE; j++) //Locked hats
         {
             if (!GetUnlocked((HatTypes)j)) //Hat is not unlocked
             {
-                // Locked indices are packed at the front of hatAux, and index ends as the position
+                // Locked indices are packed at the front of lockedHats, and index ends as the position
                 // of the last one.
-                hatAux[++index] = j;
+                lockedHats[++index] = j;
             }
         }
 
@@ -745,77 +744,77 @@ public class PenguinItemPurchase : MonoBehaviour {
             // Random.Range with ints excludes the max, hence index + 1. For example, with locked
             // hats {2, 5, 9}, index is 2, Range(0, 3) picks a position 0 to 2, and the result is
             // hat 2, 5 or 9.
-            int penguinType = hatAux[Random.Range(0, index + 1)];
+            int chosenItem = lockedHats[Random.Range(0, index + 1)];
             // The purchase result is not checked here. The sprite is returned either way.
-            PurchaseItem((HatTypes)penguinType, 0);
+            PurchaseItem((HatTypes)chosenItem, 0);
                 
             // Needs a PenguinItemPurchase in the scene, and hatSprites must follow HatTypes order.
-            return FindObjectOfType <PenguinItemPurchase>().hatSprites[penguinType];
+            return FindObjectOfType <PenguinItemPurchase>().hatSprites[chosenItem];
         }
 
         return null;
     }
 
     /// <summary>
-    /// The same as GetTypeZero, for bodies.
+    /// The same as UnlockRandomHat, for bodies.
     /// </summary>
-    private static Sprite GetTypeOne()
+    private static Sprite UnlockRandomBody()
     {
-        int[] bodyAux = new int[(int)BodyTypes.SIZE];
+        int[] lockedBodies = new int[(int)BodyTypes.SIZE];
         int index = -1;
 
         for (int j = 0; j < (int)BodyTypes.SIZE; j++) //Locked bodies
         {
             if (!GetUnlocked((BodyTypes)j)) //body is not unlocked
             {
-                bodyAux[++index] = j;
+                lockedBodies[++index] = j;
             }
         }
 
         if (index >= 0) //There is at least 1 skin not unlocked
         {
-            int penguinType = bodyAux[Random.Range(0, index + 1)];
-            PurchaseItem((BodyTypes)penguinType, 0);
+            int chosenItem = lockedBodies[Random.Range(0, index + 1)];
+            PurchaseItem((BodyTypes)chosenItem, 0);
 
-            return FindObjectOfType<PenguinItemPurchase>().bodySprites[penguinType];
+            return FindObjectOfType<PenguinItemPurchase>().bodySprites[chosenItem];
         }
 
         return null;
     }
 
     /// <summary>
-    /// The same as GetTypeZero, for feet.
+    /// The same as UnlockRandomHat, for feet.
     /// </summary>
-    private static Sprite GetTypeTwo()
+    private static Sprite UnlockRandomFeet()
     {
-        int[] feetAux = new int[(int)FeetTypes.SIZE];
+        int[] lockedFeet = new int[(int)FeetTypes.SIZE];
         int index = -1;
 
         for (int j = 0; j < (int)FeetTypes.SIZE; j++) //Locked feet
         {
             if (!GetUnlocked((FeetTypes)j)) //feet is not unlocked
             {
-                feetAux[++index] = j;
+                lockedFeet[++index] = j;
             }
         }
 
         if (index >= 0) //There is at least 1 skin not unlocked
         {
-            int penguinType = feetAux[Random.Range(0, index + 1)];
-            PurchaseItem((FeetTypes)penguinType, 0);
+            int chosenItem = lockedFeet[Random.Range(0, index + 1)];
+            PurchaseItem((FeetTypes)chosenItem, 0);
 
-            return FindObjectOfType<PenguinItemPurchase>().feetSprites[penguinType];
+            return FindObjectOfType<PenguinItemPurchase>().feetSprites[chosenItem];
         }
 
         return null;
     }
 
     /// <summary>
-    /// The same as GetTypeZero, for capes.
+    /// The same as UnlockRandomHat, for capes.
     /// </summary>
-    private static Sprite GetTypeFour()
+    private static Sprite UnlockRandomCape()
     {
-        int[] capeAux = new int[(int)CapeTypes.SIZE];
+        int[] lockedCapes = new int[(int)CapeTypes.SIZE];
         int index = -1;
 
 
@@ -823,17 +822,17 @@ public class PenguinItemPurchase : MonoBehaviour {
         {
             if (!GetUnlocked((CapeTypes)j)) //cape is not unlocked
             {
-                capeAux[++index] = j;
+                lockedCapes[++index] = j;
             }
         }
         
 
         if (index >= 0) //There is at least 1 skin not unlocked
         {
-            int penguinType = capeAux[Random.Range(0, index + 1)];
-            PurchaseItem((CapeTypes)penguinType, 0);
+            int chosenItem = lockedCapes[Random.Range(0, index + 1)];
+            PurchaseItem((CapeTypes)chosenItem, 0);
 
-            return FindObjectOfType<PenguinItemPurchase>().capeSprites[penguinType];
+            return FindObjectOfType<PenguinItemPurchase>().capeSprites[chosenItem];
         }
 
         return null;

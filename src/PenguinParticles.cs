@@ -11,7 +11,7 @@ public class PenguinParticles : MonoBehaviour {
 
     PenguinState.State myLastState;
 
-    PenguinState myState;
+    PenguinState penguinState;
     Transform myTransform;
 
     float ySpawn;
@@ -33,13 +33,13 @@ public class PenguinParticles : MonoBehaviour {
         // -0.6.
         bottomBox = (-topBox) + (topBox * 0.4f );
         myTransform = transform;
-        myState = GetComponent<PenguinState>();
+        penguinState = GetComponent<PenguinState>();
     }
 
     void Update() {
         // While locked all spawning stops, including trails left running.
-        if (myState.GetLocked() == false) {
-            WaterPaticles();
+        if (penguinState.GetLocked() == false) {
+            WaterParticles();
             GroundParticles();
         } else {
             StopParticle(null);
@@ -47,33 +47,33 @@ public class PenguinParticles : MonoBehaviour {
     }
 
     void LateUpdate() {
-        myLastState = myState.myState;
+        myLastState = penguinState.myState;
     }
 
-    void WaterPaticles() {
-        if (myLastState != PenguinState.State.WATER && myState.myState == PenguinState.State.WATER) {
+    void WaterParticles() {
+        if (myLastState != PenguinState.State.WATER && penguinState.myState == PenguinState.State.WATER) {
             // A repeat time of 0 makes this one-shot splash spawn immediately on entering water.
-            GeneratePaticle(BubbleSplash, 0, 0, 0f, 0.01f);
+            GenerateParticle(BubbleSplash, 0, 0, NO_REPEAT, 0.01f);
         }
-        if (myState.myState == PenguinState.State.WATER) {
-            GeneratePaticle(SingleBubble, 0, 0, 1f, 1f);
+        if (penguinState.myState == PenguinState.State.WATER) {
+            GenerateParticle(SingleBubble, 0, 0, 1f, 1f);
         } else {
             StopParticle(SingleBubble);
         }
     }
 
     void GroundParticles() {
-        if (myState.myState == PenguinState.State.SLIDE && myState.grounded == true) {
+        if (penguinState.myState == PenguinState.State.SLIDE && penguinState.grounded == true) {
             // Passes bottomBox as the Y offset and half the left extent as the X offset, placing
             // the trail behind and below the penguin.
-            GeneratePaticle(snowTrail, bottomBox, leftBox / 2, 0.1f, 0.01f);
+            GenerateParticle(snowTrail, bottomBox, leftBox / 2, 0.1f, 0.01f);
         } else { StopParticle(snowTrail); }
 
-        if (!myState.grounded) {
+        if (!penguinState.grounded) {
             grounded = false;
         } else {
             if (!grounded) {
-                GeneratePaticle(snowJump, bottomBox, leftBox / 2, NO_REPEAT, NO_REPEAT);
+                GenerateParticle(snowJump, bottomBox, leftBox / 2, NO_REPEAT, NO_REPEAT);
                 grounded = true;
             }
         }
@@ -91,7 +91,7 @@ public class PenguinParticles : MonoBehaviour {
         }
     }
 
-    void GeneratePaticle(GameObject part, float yPos, float xPos, float repeatTime, float startTime) {
+    void GenerateParticle(GameObject part, float yPos, float xPos, float repeatTime, float startTime) {
         // Only one effect can be active at a time; while one repeats, requests for others are
         // ignored, so the landing puff is skipped while bubbles run.
         if (!IsInvoking("SpawnParticle")) {
