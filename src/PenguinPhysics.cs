@@ -50,7 +50,7 @@ public class PenguinPhysics : MonoBehaviour
     float waterLineY;
 
     //for changing jump speeds based on the game speed
-    float GravityAddRatio, initialGravityScale, currentGravity, JUMP_SPEED = 13f;
+    float gameSpeedRange, initialGravityScale, currentGravity, JUMP_SPEED = 13f;
     /// <summary>
     /// Seconds between gravity updates; the first update waits this long, so gravity stays at its
     /// initial scale for the first five seconds.
@@ -97,7 +97,7 @@ public class PenguinPhysics : MonoBehaviour
         currentGravity = initialGravityScale;
 
         //Adds to the base gravity depending on the level speed
-        GravityAddRatio = levelController.MaxGameSpeed - levelController.InitialGameSpeed;
+        gameSpeedRange = levelController.MaxGameSpeed - levelController.InitialGameSpeed;
     }
 
     /// <summary>
@@ -172,7 +172,7 @@ public class PenguinPhysics : MonoBehaviour
     /// </summary>
     void UpdateGravityWithGameSpeed()
     {
-        currentGravity = initialGravityScale + (0.6f) * (levelController.GetCurrentSpeed() - levelController.InitialGameSpeed) / GravityAddRatio;
+        currentGravity = initialGravityScale + (0.6f) * (levelController.GetCurrentSpeed() - levelController.InitialGameSpeed) / gameSpeedRange;
 
         // In water only currentGravity is stored; CheckWaterPhysics applies it on leaving the
         // water.
@@ -339,13 +339,13 @@ public class PenguinPhysics : MonoBehaviour
         // Each call sets velocity to JUMP_SPEED and adds speed times deltaTime to jumpDistance, so
         // it is meant to be called every frame while the jump is held.
         bool JUMP_CONTINUE = true;
-        float currVelocity = 0;
-        Vector2 UP_DIRECTION = new Vector2(0, JUMP_SPEED);
+        float resetDistance = 0;
+        Vector2 jumpVelocity = new Vector2(0, JUMP_SPEED);
 
         if (state.myState == PenguinState.State.GROUND)
         {
             //Reset Jump Distance Every Time Penguin Touches the Ground
-            jumpDistance = currVelocity;
+            jumpDistance = resetDistance;
         }
 
         // Example: at 20 units/s and 60 fps, 2.5 is reached in about 8 frames.
@@ -353,14 +353,14 @@ public class PenguinPhysics : MonoBehaviour
         {
             //When Jump up and small
             jumpDistance += JUMP_SPEED * Time.deltaTime;
-            myBody.velocity = UP_DIRECTION;
+            myBody.velocity = jumpVelocity;
 
             return JUMP_CONTINUE;
         }
         else
         {
             //When Jump up and large
-            jumpDistance = currVelocity;
+            jumpDistance = resetDistance;
             return !JUMP_CONTINUE;
         }
 
@@ -417,10 +417,10 @@ public class PenguinPhysics : MonoBehaviour
     {
 
         //Where the screen was touched
-        Vector3 screenPos = new Vector3(myTransform.position.x, myCam.ScreenToWorldPoint(Input.mousePosition).y);
+        Vector3 targetPos = new Vector3(myTransform.position.x, myCam.ScreenToWorldPoint(Input.mousePosition).y);
 
         //Move to the screen Position
-        myBody.MovePosition(Vector2.SmoothDamp(myTransform.position, screenPos, ref ReferenceVelocity, SWIM_DAMP));
+        myBody.MovePosition(Vector2.SmoothDamp(myTransform.position, targetPos, ref ReferenceVelocity, SWIM_DAMP));
     }
 
     /// <summary>
@@ -515,7 +515,7 @@ public class PenguinPhysics : MonoBehaviour
             }
         }
 
-        OverlayController();
+        UpdateOverlayFade();
 
         // Kills the penguin when oxygen reaches the floor, checked before clamping, so it can keep
         // firing on later frames while oxygen stays at the floor.
@@ -528,7 +528,7 @@ public class PenguinPhysics : MonoBehaviour
     }
 
     //Change the Fade of the camera lens depending on the oxygen levels
-    void OverlayController()
+    void UpdateOverlayFade()
     {
         // Below 45 oxygen the overlay grows linearly toward 0.9. Example: oxygen 22.5 gives 0.9 -
         // 0.9 * 0.5 = 0.45.

@@ -27,7 +27,7 @@ public class PenguinState : MonoBehaviour
     const float FallJumpCheck = .2f;
 
     //Used for Logic of Mins on Land and Mins in Water
-    int waterTime, landTime;
+    int lastWaterDistance, lastLandDistance;
 
 
     void Start()
@@ -154,9 +154,9 @@ public class PenguinState : MonoBehaviour
         return penguinPhysics.isSliding;
     }
 
-    public void SetLock(bool change)
+    public void SetLock(bool locked)
     {
-        penguinLocked = change;
+        penguinLocked = locked;
     }
 
     public bool GetLocked()
@@ -180,23 +180,23 @@ public class PenguinState : MonoBehaviour
     {
         if (myState == State.WATER)
         {
-            landTime = LevelControl.GetDistance();
+            lastLandDistance = LevelControl.GetDistance();
 
-            if (waterTime < LevelControl.GetDistance())
+            if (lastWaterDistance < LevelControl.GetDistance())
             {
                 //If Penguin Touches water and has not touched water before
-                waterTime = LevelControl.GetDistance();
+                lastWaterDistance = LevelControl.GetDistance();
                 StatContoller.IncreaseStats(StatContoller.STAT_LIST.SWIM_DISTANCE, 1);
             }
         }
         else
         {
-            waterTime = LevelControl.GetDistance();
+            lastWaterDistance = LevelControl.GetDistance();
 
-            if (landTime < LevelControl.GetDistance())
+            if (lastLandDistance < LevelControl.GetDistance())
             {
                 //If Penguin lands on ground and hasn't landed before
-                landTime = LevelControl.GetDistance();
+                lastLandDistance = LevelControl.GetDistance();
                 StatContoller.IncreaseStats(StatContoller.STAT_LIST.LAND_DISTANCE, 1);
             }
         }

@@ -23,7 +23,7 @@ public class PowerUpOptions : MonoBehaviour
     bool ReturnScale;
     Vector3 refVec = Vector3.zero;
 
-    bool called;
+    bool pickedUp;
 
     public AudioClip pickSound;
 
@@ -50,14 +50,14 @@ public class PowerUpOptions : MonoBehaviour
 
         // Scale is the smaller of the cover-to-sprite ratios on x and y, times 0.6. Example: cover
         // 2, sprite 1 by 4 gives min(2, 0.5) * 0.6 = 0.3.
-        float percDiff1 = coverSize / spriteSize;
-        float percDiff2 = coverSize / spriteSizeY;
-        float diff = percDiff1 < percDiff2 ? percDiff1 : percDiff2;
+        float widthRatio = coverSize / spriteSize;
+        float heightRatio = coverSize / spriteSizeY;
+        float smallerRatio = widthRatio < heightRatio ? widthRatio : heightRatio;
 
-        float percDiffFinal = diff * 0.6f;
+        float pickupScale = smallerRatio * 0.6f;
 
         // The resulting scale is shared by x and y; z is set to 0.
-        transform.localScale = new Vector3(percDiffFinal, percDiffFinal);
+        transform.localScale = new Vector3(pickupScale, pickupScale);
 
         Cover = Instantiate(Cover, curr.transform.position, Quaternion.identity);
         Cover.GetComponent<PowerUpBase>().SetFollowObj(curr, CoverOffset);
@@ -94,7 +94,7 @@ public class PowerUpOptions : MonoBehaviour
 
     void OnTriggerStay2D(Collider2D collision)
     {
-        if(called)
+        if(pickedUp)
         {
             return;
         }
@@ -114,13 +114,13 @@ public class PowerUpOptions : MonoBehaviour
      */
     void ActOnPick(GameObject penguin)
     {
-        if(called)
+        if(pickedUp)
         {
             return;
         }
         // Set before anything else so later trigger calls on the same pickup return early and stop
         // moving it.
-        called = true;
+        pickedUp = true;
 
         StatContoller.IncreaseStats(StatContoller.STAT_LIST.POWERUPS_OBTAINED, 1);
 
@@ -131,12 +131,12 @@ public class PowerUpOptions : MonoBehaviour
             DestroyFunc();
             return;
         }
-        GameObject curr;
+        GameObject activePowerUp;
         // Only one power-up runs at a time: the penguin's current one is ended before this one
         // starts.
-        if ((curr = pen.GetPowerupUse()))
+        if ((activePowerUp = pen.GetPowerupUse()))
         {
-            DestroyType(curr.GetComponent<PowerUpOptions>().myType, curr);
+            DestroyType(activePowerUp.GetComponent<PowerUpOptions>().myType, activePowerUp);
         }
 
         // The collider and level movement are turned off so the pickup is not picked up again and
@@ -215,37 +215,37 @@ public class PowerUpOptions : MonoBehaviour
     /*  FUNC: DestroyType
      *  DESC: Destroys the power up object on the penguin.
      */
-    void DestroyType(PowerUpInformation.PType type, GameObject curr)
+    void DestroyType(PowerUpInformation.PType type, GameObject activePowerUp)
     {
         // The component is read from the penguin's current power-up object, not this one.
         switch(type)
         {
             case PowerUpInformation.PType.JET_PACK:
-                curr.GetComponent<JetPackSequence>().DestroyFunc();
+                activePowerUp.GetComponent<JetPackSequence>().DestroyFunc();
                 break;
 
             case PowerUpInformation.PType.BUBBLE:
-                curr.GetComponent<BubblePUSequence>().DestroyFunc();
+                activePowerUp.GetComponent<BubblePUSequence>().DestroyFunc();
                 break;
 
             case PowerUpInformation.PType.SUBMARINE:
-                curr.GetComponent<SubmarineSequence>().DestroyFunc();
+                activePowerUp.GetComponent<SubmarineSequence>().DestroyFunc();
                 break;
             
             case PowerUpInformation.PType.WINGS:
-                curr.GetComponent<WingSequence>().DestroyFunc();
+                activePowerUp.GetComponent<WingSequence>().DestroyFunc();
                 break;
 
             case PowerUpInformation.PType.SHIELD:
-                curr.GetComponent<ShieldSequence>().DestroyFunc();
+                activePowerUp.GetComponent<ShieldSequence>().DestroyFunc();
                 break;
 
             case PowerUpInformation.PType.CANNON:
-                curr.GetComponent<CannonSequence>().DestroyFunc();
+                activePowerUp.GetComponent<CannonSequence>().DestroyFunc();
                 break;
 
             case PowerUpInformation.PType.SNOW_MOBILE:
-                curr.GetComponent<SnowmobileSequence>().DestroyFunc();
+                activePowerUp.GetComponent<SnowmobileSequence>().DestroyFunc();
                 break;
 
             default:

@@ -47,7 +47,7 @@ public class JetPackSequence : MonoBehaviour
     CoinSpawner coinSpawner;
     
     Vector3 Vel = Vector3.zero;
-    float DampVel = 0.15f;
+    float dampTime = 0.15f;
 
     AudioSource audioSource;
 
@@ -117,7 +117,7 @@ public class JetPackSequence : MonoBehaviour
         {
             // The takeoff lasts until the animator reaches the fly state, then flight control
             // begins.
-            if (myAnims.GetCurrentAnimatorStateInfo(0).IsName("ANIM_JetPackFly"))
+            if (myAnims.GetCurrentAnimatorStateInfo(BASE_ANIMATOR).IsName("ANIM_JetPackFly"))
             {
                 Resume();
                 initiate = false;
@@ -144,7 +144,7 @@ public class JetPackSequence : MonoBehaviour
         {
             // Only the y follows the pointer; x stays locked to the penguin.
             Vector3 finalMove = new Vector3(penguinTrans.position.x, myCam.ScreenToWorldPoint(new Vector2(Input.mousePosition.x, Input.mousePosition.y)).y);
-            myTransform.position = Vector3.SmoothDamp(myTransform.position, finalMove, ref Vel, DampVel);
+            myTransform.position = Vector3.SmoothDamp(myTransform.position, finalMove, ref Vel, dampTime);
         }
     }
 

@@ -129,7 +129,7 @@ public class SandSpawner : MonoBehaviour
             else
             {
 
-                if(noise <= NOISE_ROCK)
+                if(noise <= NOISE_NONE)
                 {
                     emptySpace = true;
                     currentSeaweedBlock = Random.Range(5, 7);

@@ -19,7 +19,7 @@ public class SealController : MonoBehaviour
 
     Vector2 ReferenceVelocity = Vector2.zero;
     float ReferenceAngle;
-    float spriteSize;
+    float thirdSpriteWidth;
     float cameraRight;
     const float Y_SPD = 7, X_SPD = 3;
     float WATER_LINE, BOTTOM_LINE, PENGUIN_X;
@@ -29,10 +29,9 @@ public class SealController : MonoBehaviour
         penguinTransform = FindObjectOfType<PenguinState>().transform;
         myAnimator = GetComponent<Animator>();
         myBody = GetComponent<Rigidbody2D>();
-        // spriteSize here is one third of the sprite width, so the right bound below sits two
-        // thirds of a sprite beyond the screen edge.
-        spriteSize = GetComponent<SpriteRenderer>().sprite.bounds.size.x/3;
-        cameraRight = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x+spriteSize*2;//Camera Right
+        // The right bound below sits two thirds of a sprite beyond the screen edge.
+        thirdSpriteWidth = GetComponent<SpriteRenderer>().sprite.bounds.size.x/3;
+        cameraRight = Camera.main.ViewportToWorldPoint(new Vector3(1, 0, 0)).x+thirdSpriteWidth*2;//Camera Right
         WATER_LINE = WorldDefiners.GetWaterLine()-2;
         BOTTOM_LINE = WorldDefiners.GetBotOffWorld()+3;
         PENGUIN_X = penguinTransform.position.x;
@@ -71,7 +70,7 @@ public class SealController : MonoBehaviour
     }
 
     void LateUpdate(){
-        ClamPositions();
+        ClampPositions();
     }
 
     /* Moves after animation has finished */
@@ -99,7 +98,7 @@ public class SealController : MonoBehaviour
 		myBody.velocity = Vector2.SmoothDamp(myBody.velocity, targetVelocity, ref ReferenceVelocity, 0.25f);
     }
 
-    void ClamPositions(){
+    void ClampPositions(){
         myTransform.position = new Vector2(myTransform.position.x, Mathf.Clamp(myTransform.position.y, BOTTOM_LINE, WATER_LINE));
         if(myTransform.position.y > WATER_LINE || myTransform.position.y < BOTTOM_LINE || myTransform.position.x < PENGUIN_X)
             transform.rotation = new Quaternion(0, 0, Mathf.SmoothDamp(myTransform.rotation.z, 0, ref ReferenceAngle, 0.5f), Quaternion.identity.w);
@@ -108,7 +107,7 @@ public class SealController : MonoBehaviour
     }
 
     void CheckLaunch(){
-        if(myTransform.position.x - spriteSize <= cameraRight){
+        if(myTransform.position.x - thirdSpriteWidth <= cameraRight){
             if(myTransform.position.x > PENGUIN_X){
                 myAnimator.SetBool("Attack", true);
                 myAnimator.SetBool("Relax", false);

@@ -10,7 +10,7 @@ public class SkinController : MonoBehaviour
     const int NO_ITEM = -1;
 
     PenguinItemPurchase penguinItem;
-    SpriteRenderer headSpriteController, capeSpriteController;
+    SpriteRenderer headSpriteRenderer, capeSpriteRenderer;
     SkinManager skinManager;
 
     [Header("------ Hat ------")]
@@ -26,7 +26,7 @@ public class SkinController : MonoBehaviour
     [Header("------ Body ------")]
     //All the Skins for the Body, each others' names are from the Accessory Selection Menu
 
-    string[] SkinBase = new string[]
+    string[] BodySkinNames = new string[]
    {
         "Skin_Anime", "Skin_BlueDress", "Skin_Clown", "Skin_ElfOutfit",
         "Skin_FireFighter", "Skin_JediOrder", "Skin_Jersey", "Skin_Karate",
@@ -44,7 +44,7 @@ public class SkinController : MonoBehaviour
     [Header("------ Shoe ------")]
 
     //Same as body skin but for shoes
-    string[] SkinShoeBase = new string[]
+    string[] ShoeSkinNames = new string[]
    {
         "Skin_Shoe_AnimeCosplay", "Skin_Shoe_Clown",
         "Skin_Shoe_DressShoes", "Skin_Shoe_Heels",
@@ -64,8 +64,8 @@ public class SkinController : MonoBehaviour
     void Awake()
     {
         //Component Initializations
-        headSpriteController = HeadController.GetComponent<SpriteRenderer>();
-        capeSpriteController = CapeController.GetComponent<SpriteRenderer>();
+        headSpriteRenderer = HeadController.GetComponent<SpriteRenderer>();
+        capeSpriteRenderer = CapeController.GetComponent<SpriteRenderer>();
         skinManager = GetComponent<SkinManager>();
     }
 
@@ -85,7 +85,7 @@ public class SkinController : MonoBehaviour
         // With no hat, the head sprite is cleared and both beak and plumes are shown.
         if (hatIndex == NO_ITEM)
         {
-            headSpriteController.sprite = null;
+            headSpriteRenderer.sprite = null;
             for (int i = 0; i < Plumes.Length; i++)
             {
                 Plumes[i].SetActive(true);
@@ -127,7 +127,7 @@ public class SkinController : MonoBehaviour
                 }
             }
 
-            headSpriteController.sprite = penguinItem.hatSprites[hatIndex];
+            headSpriteRenderer.sprite = penguinItem.hatSprites[hatIndex];
         }
 
         //Load Its Body Skin
@@ -137,7 +137,7 @@ public class SkinController : MonoBehaviour
         }
         else
         {
-            skinManager.LoadSkinByString(SkinBase[bodyIndex]);
+            skinManager.LoadSkinByString(BodySkinNames[bodyIndex]);
         }
 
         //Load Its Cape Skin
@@ -145,11 +145,11 @@ public class SkinController : MonoBehaviour
         //Meaning that if a user has no cape, no cape will show. Following the Body Differencial
         if (capeIndex == NO_ITEM)
         {
-            capeSpriteController.sprite = null;
+            capeSpriteRenderer.sprite = null;
         }
         else
         {
-            capeSpriteController.sprite = penguinItem.capeSprites[capeIndex];
+            capeSpriteRenderer.sprite = penguinItem.capeSprites[capeIndex];
         }
 
 
@@ -162,7 +162,7 @@ public class SkinController : MonoBehaviour
         }
         else
         {
-            skinManager.LoadSkinByString(SkinShoeBase[feetIndex]);
+            skinManager.LoadSkinByString(ShoeSkinNames[feetIndex]);
         }
     }
 }
