@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The share region is taken from three marker RectTransforms: the top-left corner comes from
+/// The share region is taken from three marker RectTransforms: the bottom-left corner comes from
 /// InitialX's x and Height's y.
 /// </summary>
 public class ShareFunction : MonoBehaviour

@@ -13,7 +13,7 @@ public class SkuaController : MonoBehaviour
 
     private float FINAL_X = 4;
 
-    private float cameraRight;
+    private float attackStartX;
 
     private float spriteSize;
 
@@ -38,7 +38,7 @@ public class SkuaController : MonoBehaviour
         myTransform.parent = null;
 
         // Attack starts while the bird is within one sprite width right of 75% across the screen.
-        cameraRight = Camera.main.ViewportToWorldPoint(new Vector3(0.75f, 0, 0)).x;
+        attackStartX = Camera.main.ViewportToWorldPoint(new Vector3(0.75f, 0, 0)).x;
         // Dive ends at 55% across the screen, on height zero.
         FINAL_X = Camera.main.ViewportToWorldPoint(new Vector3(0.55f, 0, 0)).x;
 
@@ -52,10 +52,10 @@ public class SkuaController : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
     {
-	    if(myTransform.position.x > cameraRight)
+	    if(myTransform.position.x > attackStartX)
         {
             // No attack once the penguin is dead or in water.
-            if (myTransform.position.x < cameraRight + (spriteSize) && penguinActions.GetState() != PenguinState.State.DEAD && penguinActions.GetState() != PenguinState.State.WATER && !startAttack)
+            if (myTransform.position.x < attackStartX + (spriteSize) && penguinActions.GetState() != PenguinState.State.DEAD && penguinActions.GetState() != PenguinState.State.WATER && !startAttack)
             {
                 StartAttack();
             }
@@ -88,7 +88,7 @@ public class SkuaController : MonoBehaviour
         startAttack = true;
         animator.SetBool("InitialAttack", true);
         myMove.TurnMovementOff(true);
-        targetPos = new Vector2(FINAL_X, 0f);
+        targetPos = new Vector2(FINAL_X, FINAL_Y);
         initialPos = myTransform.position;
     }
 

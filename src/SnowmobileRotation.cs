@@ -7,8 +7,8 @@ using UnityEngine;
 public class SnowmobileRotation : MonoBehaviour
 {
     Transform myTransform;
-    float leftPad;
-    float bottomPad;
+    float frontProbeOffset;
+    float probeEndY;
 
     float zRef;
     float z;
@@ -28,24 +28,24 @@ public class SnowmobileRotation : MonoBehaviour
         myTransform = transform;
         // Probe points sit at 0.6 of the sprite width ahead and 0.42 (0.6 * 0.7) behind the
         // center.
-        leftPad = GetComponent<SpriteRenderer>().sprite.bounds.size.x * 0.6f;
-        bottomPad = -GetComponent<SpriteRenderer>().sprite.bounds.size.y * 0.7f;
+        frontProbeOffset = GetComponent<SpriteRenderer>().sprite.bounds.size.x * 0.6f;
+        probeEndY = -GetComponent<SpriteRenderer>().sprite.bounds.size.y * 0.7f;
     }
 
     void Update()
     {
-        Vector2 posL = new Vector2(myTransform.position.x - (leftPad * 0.7f), myTransform.position.y);
-        Vector2 posR = new Vector2(myTransform.position.x + leftPad, myTransform.position.y);
+        Vector2 posL = new Vector2(myTransform.position.x - (frontProbeOffset * 0.7f), myTransform.position.y);
+        Vector2 posR = new Vector2(myTransform.position.x + frontProbeOffset, myTransform.position.y);
 
-        // The ray goes down to a fixed world height, bottomPad, not a distance below the vehicle.
-        if (!Physics2D.Linecast(posL, new Vector3(posL.x, bottomPad), 1 << LayerMask.NameToLayer("Floor")))
+        // The ray goes down to a fixed world height, probeEndY, not a distance below the vehicle.
+        if (!Physics2D.Linecast(posL, new Vector3(posL.x, probeEndY), 1 << LayerMask.NameToLayer("Floor")))
         {
             // No floor under the back tilts the nose up to 16 degrees; no floor under the front
             // tilts it down to -16.
             z = Mathf.SmoothDamp(z, zTargetUp, ref zRef, zDampUp);
             myTransform.rotation = Quaternion.Euler(0, 0, z);
         }
-        else if (!Physics2D.Linecast(posR, new Vector3(posR.x, bottomPad), 1 << LayerMask.NameToLayer("Floor")))
+        else if (!Physics2D.Linecast(posR, new Vector3(posR.x, probeEndY), 1 << LayerMask.NameToLayer("Floor")))
         {
             z = Mathf.SmoothDamp(z, zTargetDown, ref zRefD, zDampDown);
             myTransform.rotation = Quaternion.Euler(0, 0, z);

@@ -38,13 +38,13 @@ public class TutorialController : MonoBehaviour
     private GameObject tutorialBlock;
     public GameObject obstacle;
     private bool reachedDestination = false;
-    private bool waterMoveUp;
+    private bool pointerMovingDown;
     private float amount;
 
     /// <summary>
     /// Holds the time scale from before a prompt froze the game, so Accepted can restore it.
     /// </summary>
-    private float lastTime = 1f;
+    private float savedTimeScale = 1f;
     /// <summary>
     /// Horizontal distance in world units at which the penguin triggers the jump and slide prompts.
     /// </summary>
@@ -104,14 +104,13 @@ public class TutorialController : MonoBehaviour
                 if (currentState != state.JUMP)
                 {
                     Sprite currentSprite = tutorialBlock.GetComponent<FloorSettings>().GetActiveSprite();
-                    // The block's vertical size sets how high the obstacle sits (one third of it);
-                    // the name does not match the axis used.
-                    float sizeX = currentSprite.bounds.size.y;
-                    float newSpriteX = tutorialBlock.transform.position.x + currentSprite.bounds.center.x;
-                    Vector3 tutorialObstacle = new Vector3(newSpriteX, tutorialBlock.transform.position.y + (sizeX / 3f));
+                    // The block's vertical size sets how high the obstacle sits (one third of it).
+                    float blockHeight = currentSprite.bounds.size.y;
+                    float obstacleX = tutorialBlock.transform.position.x + currentSprite.bounds.center.x;
+                    Vector3 obstaclePos = new Vector3(obstacleX, tutorialBlock.transform.position.y + (blockHeight / 3f));
                     // The prefab field is overwritten by the spawned instance, so JumpSequence
                     // follows the copy that is actually on the block.
-                    obstacle = Instantiate(obstacle, tutorialObstacle, Quaternion.identity, tutorialBlock.transform);
+                    obstacle = Instantiate(obstacle, obstaclePos, Quaternion.identity, tutorialBlock.transform);
                     currentState = state.JUMP;
                 }
             }
@@ -204,7 +203,7 @@ public class TutorialController : MonoBehaviour
 
         pointer.transform.position = Vector2.Lerp(initialPos, finalPos, amount);
 
-        if(!waterMoveUp && amount < 1f)
+        if(!pointerMovingDown && amount < 1f)
         {
             // Uses unscaled time because the game is frozen at time scale 0 while the prompt is
             // open; a full sweep takes about 2 s.
@@ -212,16 +211,16 @@ public class TutorialController : MonoBehaviour
         }
         else
         {
-            waterMoveUp = true;
+            pointerMovingDown = true;
         }
 
-        if(waterMoveUp && amount > 0f)
+        if(pointerMovingDown && amount > 0f)
         {
             amount -= GameController.SmoothUnscaledDeltaTime() / 2f;
         }
         else
         {
-            waterMoveUp = false;
+            pointerMovingDown = false;
         }
     }
 
@@ -243,7 +242,7 @@ public class TutorialController : MonoBehaviour
     /// </summary>
     void ActivateTextBox(string m)
     {
-        lastTime = Time.timeScale;
+        savedTimeScale = Time.timeScale;
         levelControl.ChangeGameTime(0f);
         Vector2 pointerPos = new Vector2(myCam.ViewportToWorldPoint(new Vector3(0.75f, 1f)).x, myCam.ViewportToWorldPoint(new Vector3(0f, 0.25f)).y);
         pointer = Instantiate(Pointer, pointerPos, Quaternion.identity).GetComponent<PointerMover>();
@@ -259,7 +258,7 @@ public class TutorialController : MonoBehaviour
     {
         TutorialBox.SetActive(false);
         currentState = state.NONE;
-        levelControl.ChangeGameTime(lastTime);
+        levelControl.ChangeGameTime(savedTimeScale);
         Destroy(pointer.gameObject);
         if (secondPointer)
         {
@@ -281,7 +280,7 @@ public class TutorialController : MonoBehaviour
         currentSequence = 0;
         StoredData.SaveData(StoredData.dataTypes.TUTORIAL_SEQUENCE, 0);
         reachedDestination = false;
-        waterMoveUp = false;
+        pointerMovingDown = false;
         amount = 0f;
         initialPos = Vector2.zero;
         finalPos = Vector2.zero;

@@ -19,7 +19,7 @@ public class UI_Effects : MonoBehaviour
     public enum FadeType { IN, OUT, ON, NONE, CO_ON };
     FadeType fade = FadeType.NONE;
     float currentFade, alpha;
-    Color a;
+    Color fadeStartColor;
 
     void Awake()
     {
@@ -77,7 +77,7 @@ public class UI_Effects : MonoBehaviour
             return true;
         }
 
-        image.color = Color.Lerp(a, new Color(0, 0, 0, alpha), currentFade);
+        image.color = Color.Lerp(fadeStartColor, new Color(0, 0, 0, alpha), currentFade);
 
         currentFade += (GameController.SmoothUnscaledDeltaTime()) / timeToFade;
 
@@ -115,6 +115,6 @@ public class UI_Effects : MonoBehaviour
         alpha = customAlpha;
         timeToFade = time;
         currentFade = 0;
-        a = image.color;
+        fadeStartColor = image.color;
     }
 }

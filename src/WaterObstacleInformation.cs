@@ -85,16 +85,16 @@ public class WaterObstacleInformation : MonoBehaviour {
     public bool GetSpawn(int obst)
     {
         // A type is blocked while its cooldown distance is above 0.
-        bool canSpawn = (ObstacleInfo[obst, (int)OInfo.CURRENT_DISTANCE] <= 0);
+        bool cooldownOver = (ObstacleInfo[obst, (int)OInfo.CURRENT_DISTANCE] <= 0);
         bool aliveSpawn = Mathf.Approximately(ObstacleInfo[obst, (int)OInfo.ONE_ALIVE], (int)OConstants.TRUE);
         if (!aliveSpawn)
-            return ((int)ObstacleInfo[obst, (int)OInfo.CAN_SPAWN] == (int)OConstants.TRUE) && canSpawn;
+            return ((int)ObstacleInfo[obst, (int)OInfo.CAN_SPAWN] == (int)OConstants.TRUE) && cooldownOver;
         else
         {
             // For one-alive types, a null entry is needed; Unity's null check also treats a
             // destroyed spawned object as gone.
             aliveSpawn = aliveSpawn && alive[obst] == null;
-            return ((int)ObstacleInfo[obst, (int)OInfo.CAN_SPAWN] == (int)OConstants.TRUE) && aliveSpawn && canSpawn;
+            return ((int)ObstacleInfo[obst, (int)OInfo.CAN_SPAWN] == (int)OConstants.TRUE) && aliveSpawn && cooldownOver;
         }
     }
 

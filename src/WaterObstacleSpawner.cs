@@ -12,7 +12,7 @@ public class WaterObstacleSpawner : MonoBehaviour {
     public float MIN_DISTANCE = 15;
 
     public float distanceToWait = 15;
-    private int obstacleSpawning = 0;
+    private int chosenType = 0;
 
     private SandSpawner mySandSpawner;
     private Vector3 SAND_OFFSET = new Vector3(0, 1.5f, 0);
@@ -49,7 +49,7 @@ public class WaterObstacleSpawner : MonoBehaviour {
         if (obstacle != null)
         {
             //obstacle can spawn on top of the sand
-            if (ObstacleInfo.GetSandObj(obstacleSpawning))
+            if (ObstacleInfo.GetSandObj(chosenType))
             {
                 // Sand obstacles go through the sand spawner and are not recorded in alive, so
                 // one-alive does not track them.
@@ -71,8 +71,7 @@ public class WaterObstacleSpawner : MonoBehaviour {
     private void CreateObstacle(GameObject obstacle)
     {
         Vector3 randSpawn = spawners[Random.Range(0, spawners.Length)].position;
-        GameObject tempObj = Instantiate(obstacle, randSpawn, obstacle.transform.rotation);
-        ObstacleInfo.SetSpawnedObject(obstacleSpawning, tempObj);
+        ObstacleInfo.SetSpawnedObject(chosenType, Instantiate(obstacle, randSpawn, obstacle.transform.rotation));
     }
 
     private GameObject ChooseObstacle()
@@ -98,7 +97,7 @@ public class WaterObstacleSpawner : MonoBehaviour {
             {
                 // Remembered so the later sand check and SetSpawnedObject refer to the chosen
                 // type.
-                obstacleSpawning = i;
+                chosenType = i;
                 return ObstacleInfo.GetObstacle(i);
             }
         }
