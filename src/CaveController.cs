@@ -27,7 +27,6 @@ public class CaveController : MonoBehaviour
 
         if (activateArtifact)
         {
-            var transform = GetComponent<Transform>();
             var posToSpawn = new Vector2(transform.position.x + ARTIFACT_X_OFFSET, transform.position.y + ARTIFACT_Y_OFFSET);
 
             if (spriteToSelect == 1)

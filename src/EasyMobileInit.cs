@@ -53,7 +53,7 @@ public class EasyMobileInit : MonoBehaviour
 
 		// The static purchase handler reads purchaseConfirmed through this reference, so a
 		// purchase completing before Start runs would hit a null self.
-		self = this.GetComponent<EasyMobileInit>();
+		self = this;
 	}
 
 	void OnEnable()

@@ -41,7 +41,7 @@ public class GoldPurchaseController : MonoBehaviour
 		// Extra life price is set in Start; PurchaseLife called before that compares against 0 and
 		// always succeeds.
 		regularItems[(int)RegularItems.EXTRA_LIFE] = 500;
-		self = GetComponent<GoldPurchaseController>();
+		self = this;
 		
 	}
 	

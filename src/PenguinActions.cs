@@ -185,7 +185,7 @@ public class PenguinActions : MonoBehaviour {
         }
         // Only Y is copied; X stays where the penguin already is.
         myTransform.position = new Vector3(myTransform.position.x, positionToFollow.position.y);
-        Vector3 rotVec = new Vector3(0, 0, rotationToFollow.transform.eulerAngles.z);
+        Vector3 rotVec = new Vector3(0, 0, rotationToFollow.eulerAngles.z);
         myTransform.rotation = Quaternion.Euler(rotVec);
     }
 
